@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty abstract base. Subclasses are attached as components.
+/// </summary>
+public abstract class BackpackItemAction : MonoBehaviour
+{
+}
