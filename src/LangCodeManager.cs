@@ -81,7 +81,7 @@ public static class LangCodeManager
     /// </summary>
     public static LangCodeData GetBySteamLanguage()
     {
-        if (GameInfoManager.Platform != GameInfoManager.PlatformType.Steam) 
+        if (GameInfoManager.Platform != GamePlatform.STEAM) 
         {
             return Languages[0];
         }

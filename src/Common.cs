@@ -1,0 +1,6 @@
+/// <summary>
+/// Shared namespace that several scripts import.
+/// </summary>
+namespace Common
+{
+}
