@@ -107,7 +107,7 @@ public class CanMakerInteraction : Interactable
         Item food = canItems[CalculateFoodCan()];
         int indexInventory = 0;
 
-        if (ItemManager.CanAddItem(inventory.slotsParent, food, 1, ref indexInventory) == true)
+        if (ItemManager.CanAddItem(inventory.slotsParent, food, 1, out indexInventory) == true)
         {
             AddNotification("+1 ", food);
             inventory.AddItemToInventory(food, 1, 100);

@@ -59,7 +59,7 @@ public class CookingInteraction : Interactable
 
         // When the inventory is full, the ingredients and the ready state are kept so the player
         // can try again.
-        if (ItemManager.CanAddItem(inventory.slotsParent, item, 1, ref indexInventory) == true)
+        if (ItemManager.CanAddItem(inventory.slotsParent, item, 1, out indexInventory) == true)
         {
             items.Clear();
 

@@ -35,8 +35,8 @@ public static class QuestCheck
         if (IsQuestDone())
         {
             QuestNotification.instance.AddMessage(QuestType.Done, manager.currentQuest);
-            // Becomes null once every quest is done; the window is then only hidden via
-            // SetNewQuest being skipped.
+            // Becomes null once every quest is done; SetNewQuest below then hides the window and
+            // the map target.
             manager.currentQuest = GetNextQuest();
 
             if(manager.currentQuest != null)
@@ -45,12 +45,9 @@ public static class QuestCheck
             }
         }
 
-        if(manager.currentQuest != null)
-        {
-            // Can recurse: several step setups call SetSubquestDone when their goal is already
-            // met, so a chain of pre-satisfied steps completes in one call.
-            SetNewQuest();
-        }
+        // Can recurse: several step setups call SetSubquestDone when their goal is already
+        // met, so a chain of pre-satisfied steps completes in one call.
+        SetNewQuest();
     }
 
     /// <summary>

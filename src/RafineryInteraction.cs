@@ -134,7 +134,7 @@ public class RafineryInteraction : Interactable, IEnergyUser
 		int itemsCount = 0;
 		// Collecting is refused when the inventory has no room, and CanTake stays true so the item
 		// is kept for a later try.
-		if (ItemManager.CanAddItem(inventory.slotsParent, readyItem, 1, ref itemsCount))
+		if (ItemManager.CanAddItem(inventory.slotsParent, readyItem, 1, out itemsCount))
 		{
 			AddNotification("+1 ", readyItem);
 			inventory.AddItemToInventory(readyItem, 1, 100);

@@ -103,7 +103,7 @@ public class SeedMakerInteraction : Interactable
 		Item item = currentSeed;
 		int amount = 3;
 		int itemsCount = 0;
-		if (ItemManager.CanAddItem(inventory.slotsParent, item, amount, ref itemsCount))
+		if (ItemManager.CanAddItem(inventory.slotsParent, item, amount, out itemsCount))
 		{
 			string text = "+" + amount + " " + item.GetName();
 			notification.AddNotification(text, item.icon);

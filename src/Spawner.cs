@@ -110,7 +110,7 @@ public class Spawner : MonoBehaviour
             enemy.transform.position = transform.position;
             enemy.SetActive(false);
             // Chase and attack flags are reset so the enemy wakes up idle next time.
-            AgentAI agent = enemy.GetComponentInChildren<AgentAI>();
+            AgentAI agent = enemy.GetComponentInChildren<AgentAI>(true);
             agent.attacking = false;
             agent.chasePlayer = false;
         }

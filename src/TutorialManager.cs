@@ -102,12 +102,13 @@ public class TutorialManager : MonoBehaviour
 
         audioSource.PlayOneShot(sound);
 
-        // Independent windows leave the player free and are dequeued at once; note that any
-        // messages queued behind one are not started here.
+        // Independent windows leave the player free and are dequeued at once; the next queued
+        // message starts right after.
         if (message.independentWindow == true)
         {
             message.window.SetActive(true);
             currentMessages.Remove(message);
+            StartCoroutine(ShowWindowCoroutine());
             yield break;
         }
 

@@ -202,3 +202,20 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine.Audio
+{
+    /// <summary>A mixer asset: its exposed parameters are stored; no sound is mixed.</summary>
+    public class AudioMixer : Object
+    {
+        readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+
+        public bool SetFloat(string name, float value)
+        {
+            parameters[name] = value;
+            return true;
+        }
+
+        public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
+    }
+}

@@ -169,6 +169,15 @@ namespace UnityEngine
 
         public void SetLayerWeight(int layerIndex, float weight) { }
 
+        /// <summary>Inverse kinematics goals: nothing is posed here.</summary>
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
+
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(Time.time < stateEnd ? stateTag : null);
 
         /// <summary>A clip's event: delay seconds (scaled time) after the trigger, the named method is called on the object's MonoBehaviours.</summary>

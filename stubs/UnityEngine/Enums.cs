@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's enums SystemLanguage, KeyCode, ShadowResolution, ShadowQuality, LightShadows, ThreadPriority and CursorMode (engine not available here).
+// Stand-in for UnityEngine's enums SystemLanguage, KeyCode, ShadowResolution, ShadowQuality, LightShadows, ThreadPriority, CursorMode and AvatarIKGoal (engine not available here).
 namespace UnityEngine
 {
     public enum SystemLanguage
@@ -33,4 +33,6 @@ namespace UnityEngine
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+
+    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
 }

@@ -48,5 +48,6 @@ namespace UnityEngine
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Exp(float power) => (float)Math.Exp(power);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public static float Log10(float f) => (float)Math.Log10(f);
     }
 }

@@ -118,9 +118,11 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
-        internal T[] GetComponents<T>() => components.OfType<T>().ToArray();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
+
+        public T GetComponentInChildren<T>(bool includeInactive) => transform.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
 
@@ -171,6 +173,8 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
+
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 

@@ -179,6 +179,9 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
 
+        /// <summary>This frame's scroll wheel movement (y: steps up); the host sets it.</summary>
+        public static Vector2 mouseScrollDelta { get; set; }
+
         internal static string KeyName(KeyCode key)
         {
             if (keyNames.TryGetValue(key, out var n)) return n;

@@ -250,6 +250,21 @@ namespace UnityEngine
             PointerExit(target);
         }
 
+        /// <summary>Drags with the mouse from one object onto another: begin drag and drag on the source, drop on the target, then end drag on the source.</summary>
+        public static void Drag(GameObject source, GameObject target)
+        {
+            PointerEnter(source);
+            var data = new PointerEventData(EventSystem.current);
+            foreach (var h in source.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (var h in source.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
+            foreach (var h in source.GetComponents<IDragHandler>()) h.OnDrag(data);
+            PointerExit(source);
+            PointerEnter(target);
+            foreach (var h in target.GetComponents<IDropHandler>()) h.OnDrop(data);
+            foreach (var h in source.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+            PointerExit(target);
+        }
+
         public static void PointerEnter(GameObject target)
         {
             PointerTarget = target;

@@ -42,6 +42,14 @@ namespace UnityEngine.EventSystems
 
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }

@@ -1,0 +1,10 @@
+/// <summary>
+/// What the player died of, read by the Dead scene.
+/// </summary>
+public enum DeathType
+{
+    None,
+    Health,
+    Hunger,
+    Oxygen
+}

@@ -1,0 +1,4 @@
+public interface IName
+{
+    string GetName();
+}

@@ -1,0 +1,5 @@
+public enum QuestType
+{
+    New,
+    Done
+}

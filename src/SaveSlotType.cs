@@ -1,0 +1,5 @@
+public enum SaveSlotType
+{
+    Load,
+    Save
+}
