@@ -36,6 +36,11 @@ namespace Host
             Set(link.AddComponent<LinkButton>(), ("text", Text("Label", link, "Link")));
         }
 
+        /// <summary>The prefabs the menu scenes instantiate.</summary>
+        static void MenuPrefabs()
+        {
+        }
+
         /// <summary>A UI object: its transform is a RectTransform.</summary>
         internal static GameObject UI(string name, GameObject parent, params Type[] components)
         {
