@@ -1,22 +1,31 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Load: the loading screen between the game and a save.</summary>
+        /// <summary>Load: the loading screen between the game and a save; LoadSceneManager loads Main.</summary>
         static void Load()
         {
+            new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            var canvas = UI("Canvas", null, typeof(CanvasScaler));
+            Set(canvas.AddComponent<LoadSceneManager>(), ("progressBar", UI("ProgressBar", canvas).AddComponent<Image>()),
+                ("progressText", Text("Progress", canvas, "0%")), ("fadeEffect", Inactive(UI("Fade", canvas, typeof(Image)))));
         }
 
         /// <summary>Dead: the death screen.</summary>
         static void Dead()
         {
+            new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            Text("Title", UI("Canvas", null, typeof(CanvasScaler)), "You died");
         }
 
-        /// <summary>EndProlog: the end of the prologue.</summary>
+        /// <summary>EndProlog: the end of the prologue, which EndPrologInteraction loads.</summary>
         static void EndProlog()
         {
+            new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            Text("Title", UI("Canvas", null, typeof(CanvasScaler)), "The end of the prologue");
         }
     }
 }

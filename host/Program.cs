@@ -14,6 +14,7 @@ namespace Host
     ///   click PATH         a pointer click on the active object at PATH ("Canvas/Main/Play" or a bare name)
     ///   wait SECONDS       run frames
     ///   look PATH          print the object's state and texts
+    ///   type PATH TEXT     type a text into the input field at PATH
     /// Without input it runs a fixed time and exits.
     /// </summary>
     public static class Program
@@ -65,6 +66,10 @@ namespace Host
                     string state = Look(Found(rest));
                     Console.WriteLine(state);
                     return state;
+                case "type":
+                    int end = rest.IndexOf(' ');
+                    Found(rest.Substring(0, end)).GetComponent<TMP_InputField>().text = rest.Substring(end + 1);
+                    return null;
                 default:
                     throw new ArgumentException("Unknown input line: " + line);
             }

@@ -28,10 +28,10 @@ public class LoadSlotMenu : MonoBehaviour, IPointerClickHandler, IPointerEnterHa
 
         string dateTime = dataContainer.saveInfo.dateTime;
         string playerName = GetPlayerName(dataContainer);
-        // Autosaves show "Autosave " in place of the player name, then the date.
+        // The slot's number, then "Autosave " in place of the player name for autosaves, then the date.
         string autosaveText = dataContainer.saveInfo.autosave ? "Autosave " : playerName;
 
-        description.text = $"{autosaveText}{dateTime}";
+        description.text = $"{index}. {autosaveText}{dateTime}";
     }
 
     string GetPlayerName(DataContainer dataContainer)

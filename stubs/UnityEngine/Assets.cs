@@ -90,6 +90,12 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
+        /// <summary>A new start of the game begins from the project's quality settings.</summary>
+        static QualitySettings() => StandIn.OnReset += () =>
+        {
+            vSyncCount = 1; shadowResolution = ShadowResolution.High; shadows = ShadowQuality.All; antiAliasing = 0; masterTextureLimit = 0;
+        };
+
         public static int vSyncCount { get; set; } = 1;
         public static ShadowResolution shadowResolution { get; set; } = ShadowResolution.High;
         public static ShadowQuality shadows { get; set; } = ShadowQuality.All;
@@ -114,8 +120,21 @@ namespace UnityEngine
             {
                 var p = base.CreateProperty(member, memberSerialization);
                 p.Readable = p.Writable = true;
+                if (p.PropertyType == typeof(string)) p.ValueProvider = new EmptyForNull(p.ValueProvider);
                 return p;
             }
+        }
+
+        /// <summary>The engine writes a null string as an empty one.</summary>
+        class EmptyForNull : IValueProvider
+        {
+            readonly IValueProvider inner;
+
+            public EmptyForNull(IValueProvider inner) => this.inner = inner;
+
+            public object GetValue(object target) => inner.GetValue(target) ?? "";
+
+            public void SetValue(object target, object value) => inner.SetValue(target, value);
         }
 
         internal static readonly JsonSerializerSettings settings = new JsonSerializerSettings

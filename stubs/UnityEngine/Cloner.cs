@@ -118,6 +118,7 @@ namespace UnityEngine
                 foreach (var item in list) copy.Add(Copy(item, element, map));
                 return copy;
             }
+            if (value is Events.UnityEvent e) return e.Remapped(t => t is Object u && map.TryGetValue(u, out var m) ? m : t);
             var obj = Activator.CreateInstance(value.GetType(), true);
             CopyFields(value, obj, map);
             return obj;

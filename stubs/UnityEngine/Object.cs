@@ -178,7 +178,9 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        /// <summary>The object itself is always searched, active or not; its children only while active, unless includeInactive.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive)
+            => includeInactive || gameObject.activeInHierarchy ? GetComponentsInChildren<T>(includeInactive).FirstOrDefault() : GetComponent<T>();
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 

@@ -81,6 +81,12 @@ namespace UnityEngine
 
         public static GameObject GetPrefab(string name) => prefabs.TryGetValue(name, out var p) ? p : null;
 
+        /// <summary>A clip's animation event, as a scene ties it to a trigger: the method is called delay seconds after it.</summary>
+        public static void AddAnimationEvent(Animator animator, string trigger, float delay, string method) => animator.AddEvent(trigger, delay, method);
+
+        /// <summary>A state the trigger leads to: its tag holds for duration seconds.</summary>
+        public static void AddAnimationState(Animator animator, string trigger, string tag, float duration) => animator.AddState(trigger, tag, duration);
+
         /// <summary>Unloads everything and starts again with an empty world (tests).</summary>
         public static void Reset(string persistentDataPath)
         {
@@ -91,6 +97,7 @@ namespace UnityEngine
             QuitRequested = false;
             ActiveScene = null;
             Application.persistentDataPath = persistentDataPath;
+            Directory.CreateDirectory(persistentDataPath);
             Time.Reset();
             Input.mousePosition = Vector3.zero;
             Resources.Clear();

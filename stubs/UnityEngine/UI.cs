@@ -7,6 +7,7 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
+    [System.Serializable]
     public class UnityEvent
     {
         UnityAction calls;
@@ -16,6 +17,15 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() => calls = null;
 
         public void Invoke() => calls?.Invoke();
+
+        /// <summary>A copy for an instantiated object: calls to a method of a copied object go to its copy, as a scene's calls do.</summary>
+        internal UnityEvent Remapped(System.Func<object, object> map)
+        {
+            var copy = new UnityEvent();
+            foreach (UnityAction call in calls?.GetInvocationList() ?? new System.Delegate[0])
+                copy.calls += call.Target is Object ? (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), map(call.Target), call.Method) : call;
+            return copy;
+        }
     }
 
     public class UnityEvent<T0>
@@ -120,7 +130,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable, IPointerClickHandler
     {
-        public UnityEvent onClick { get; set; } = new UnityEvent();
+        [field: SerializeField] public UnityEvent onClick { get; set; } = new UnityEvent();
 
         public void OnPointerClick(PointerEventData eventData)
         {

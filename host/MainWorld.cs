@@ -1,0 +1,250 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>
+        /// The world: the ground, the biome sets, and one of each world object. The quest objects
+        /// match the quest data (NPC 501, battery giver 1, switch 1, base 1, gate 1, filter 1, boss 1).
+        /// </summary>
+        static void World()
+        {
+            Ground("Ground", "Ground", 0, 0, 400);
+            Ground("Path", "Path", 0, -6, 4);
+            Ground("Water", "WaterSound", -6, -6, 4);
+            Ground("CampFloor", "MetalSound", 30, -20, 6);
+            var forest = Go("Forest", null);
+            Set(new GameObject("ObjectActivator").AddComponent<ObjectActivator>(), ("biomes", new[]
+            {
+                new BiomeActivator { biomeType = BiomeType.Forest, biomeObjects = forest },
+                new BiomeActivator { biomeType = BiomeType.Desert, biomeObjects = Go("Desert", null) },
+                new BiomeActivator { biomeType = BiomeType.RedDesert, biomeObjects = Go("RedDesert", null) },
+                new BiomeActivator { biomeType = BiomeType.Swamp, biomeObjects = Go("Swamp", null) },
+            }));
+
+            var npc = At(Usable("Engineer", forest, "Quests/Npcs/Engineer", typeof(Animator), typeof(NpcInteraction)), 10, 0, 10);
+            Set(npc.GetComponent<NpcInteraction>(), ("mark", Inactive(Go("Mark", npc))));
+            QuestObjects(forest);
+            Machines(forest);
+            BaseCamp(forest);
+            Places(forest);
+            Enemies(forest);
+        }
+
+        /// <summary>A flat piece of ground on layer 8 whose tag gives the footstep sound; the pieces lie a little above the ground.</summary>
+        static void Ground(string name, string tag, float x, float z, float size)
+        {
+            var ground = At(Go(name, null, typeof(BoxCollider)), x, tag == "Ground" ? 0 : 0.01f, z);
+            ground.tag = tag;
+            ground.layer = 8;
+            Set(ground.GetComponent<BoxCollider>(), ("center", new Vector3(0, -0.5f, 0)), ("size", new Vector3(size, 1, size)));
+        }
+
+        static Item ItemAsset(string path) => Resources.Load<Item>(path);
+
+        static T Add<T>(GameObject go, params (string, object)[] fields) where T : Component => Set(go.GetComponent<T>() ?? go.AddComponent<T>(), fields);
+
+        /// <summary>The objects the quest steps name: the quest items, the generator and its switch, the blueprint, the gate and the filter.</summary>
+        static void QuestObjects(GameObject forest)
+        {
+            Add<TakeQuestItem>(At(Usable("OldBattery", forest, "OldCrate", typeof(TakeQuestItem)), 14, 0, 8), ("getItemName", true),
+                ("item", ItemAsset("Quests/Items/OldBattery")), ("showHelp", new string[0]), ("pickUpSound", new AudioClip()));
+            Add<TakeQuestItem>(At(Usable("TeleportPart", forest, "OldCrate", typeof(TakeQuestItem)), 60, 0, 60), ("getItemName", true),
+                ("item", ItemAsset("Quests/Items/TeleportPart")), ("showHelp", new string[0]), ("pickUpSound", new AudioClip()));
+
+            var generator = At(Usable("Generator", forest, "Generator", typeof(GiveQuestShow)), 16, 0, 14);
+            Add<GiveQuestShow>(generator, ("id", 1), ("requiredItem", ItemAsset("Quests/Items/OldBattery")), ("addSound", new AudioClip()),
+                ("mark", Inactive(Go("Mark", generator))), ("showObject", Go("Battery", generator)), ("hideObject", Go("Socket", generator)),
+                ("giveQuestEvents", new GiveQuestShow.GiveQuestEvent[0]));
+            var door = Go("Door", forest, typeof(Animator));
+            var lever = At(Usable("Switch", forest, "Generator", typeof(Animator), typeof(SwitchDoor)), 18, 0, 14);
+            Add<SwitchDoor>(lever, ("switch_id", 1), ("door", door), ("triggerSwitch", "Switch"), ("triggerDoor", "Open"),
+                ("switchSound", new AudioClip()), ("mark", Inactive(Go("Mark", lever))));
+
+            Add<TakeBlueprint>(At(Usable("Blueprint", forest, "OldCrate", typeof(TakeBlueprint)), 22, 0, 30),
+                ("craftingItem", Resources.Load<CraftingItem>("CraftingItems/Workbench")), ("showHelp", new string[0]), ("pickUpSound", new AudioClip()));
+
+            var gate = At(Usable("Gate", forest, "Gate", typeof(GateInteraction)), 40, 0, 40);
+            var slot = At(Usable("GateLock", forest, "Gate", typeof(GateRequired)), 42, 0, 40);
+            var required = Add<GateRequired>(slot, ("mark", Inactive(Go("Mark", slot))), ("requiredItem", ItemAsset("Quests/Items/Keycard")),
+                ("addAudio", new AudioClip()));
+            Add<GateInteraction>(gate, ("GateID", 1), ("gateAnimator", Go("Doors", gate).AddComponent<Animator>()),
+                ("gateRequireds", new[] { required }), ("smokeParticle", Go("Smoke", gate).AddComponent<ParticleSystem>()));
+
+            var filter = At(Usable("OxygenFilter", forest, "OxygenFilter", typeof(FilterInteraction)), 45, 0, 50);
+            Add<FilterInteraction>(filter, ("id", 1), ("addSound", new AudioClip()), ("notifSound", new AudioClip()), ("mark", Inactive(Go("Mark", filter))),
+                ("particles", Go("Particles", filter)), ("researchTime", 2f), ("requiredItems", new List<FilterRequired>
+                {
+                    new FilterRequired { item = ItemAsset("Items/Scrap"), requiredAmount = 3 },
+                    new FilterRequired { item = ItemAsset("Items/Wire"), requiredAmount = 1 },
+                }));
+        }
+
+        /// <summary>The world's machines, crafting places and pickups, one of each kind.</summary>
+        static void Machines(GameObject forest)
+        {
+            foreach (var (name, x) in new[] { ("Workbench", 20f), ("Chest", 22f), ("GardenBed", 24f), ("Furnace", 26f), ("Campfire", 28f) })
+                At(Object.Instantiate(StandIn.GetPrefab(name), forest.transform), x, 0, -14).name = name;
+            var chest = At(Usable("OldChest", forest, "Chest", typeof(Animator), typeof(CustomItemContainer), typeof(LootGenerator), typeof(ChestInteraction)), -4, 0, 8);
+            Add<LootGenerator>(chest, ("biomeType", BiomeType.Forest));
+            Add<ChestInteraction>(chest, ("openSound", new AudioClip()));
+
+            Add<WellInteraction>(At(Usable("Well", forest, "Well", typeof(WellInteraction)), -6, 0, 10), ("waterSound", new AudioClip()),
+                ("splashEffect", Go("Splash", forest).AddComponent<ParticleSystem>()), ("waterBucket", ItemAsset("Items/WaterBucket")));
+            Add<BedInteraction>(At(Usable("Bed", forest, "Bed", typeof(BedInteraction)), -8, 0, 12), ("icon", Art("BedIcon")), ("renewHealth", true));
+            Add<SignInteraction>(At(Usable("Sign", forest, "Sign", typeof(SignInteraction)), 2, 0, 6));
+            Add<PointlessInteraction>(At(Usable("Rubbish", forest, "OldCrate", typeof(PointlessInteraction)), 4, 0, 6), ("sayName", true));
+            Add<BookInteraction>(At(Usable("Book", forest, "Sign", typeof(BookInteraction)), 6, 0, 6), ("skillType", BookInteraction.SkillType.Technology));
+            Add<SeedMakerInteraction>(At(Usable("SeedMaker", forest, "GardenBed", typeof(SeedMakerInteraction)), -10, 0, 10), ("addAudio", new AudioClip()));
+            var canMaker = At(Usable("CanMaker", forest, "Furnace", typeof(CanMakerInteraction)), -12, 0, 10);
+            Add<CanMakerInteraction>(canMaker, ("statusIcons", new[] { Go("Empty", canMaker), Go("Working", canMaker), Go("Ready", canMaker) }),
+                ("soundClip", new AudioClip()), ("canItems", new[] { ItemAsset("Items/SmallCan"), ItemAsset("Items/MediumCan"), ItemAsset("Items/LargeCan") }),
+                ("canGraphics", new[] { Go("Small", canMaker), Go("Medium", canMaker), Go("Large", canMaker) }));
+            var tank = At(Usable("Tank", forest, "Well", typeof(TankInteraction)), -14, 0, 10);
+            Add<TankInteraction>(tank, ("waterLevelIcons", new[] { Go("Level1", tank), Go("Level2", tank), Go("Level3", tank) }),
+                ("addItem", ItemAsset("Items/WaterBucket")), ("takeItem", ItemAsset("Items/EmptyBucket")), ("soundClip", new AudioClip()));
+            var pickup = At(Usable("Scrap", forest, "OldCrate", typeof(TakeItem)), 3, 0, 3);
+            Add<TakeItem>(pickup, ("getItemName", true), ("pickUpSound", new AudioClip()),
+                ("itemPackage", new ItemPackage { item = ItemAsset("Items/Scrap"), amount = 2, damaged = 100 }));
+            At(Usable("EndProlog", forest, "Gate", typeof(EndPrologInteraction)), 80, 0, 80);
+        }
+
+        /// <summary>A marker on the big map for a world place (a teleport machine, a base, an area).</summary>
+        static MapMarker Marker(string name, int id, Transform world, TeleportMachineInteraction machine = null, BuildingBase camp = null)
+        {
+            var markers = Object.FindObjectsOfType<Map>()[0].markersParent.gameObject;
+            var marker = UI(name, markers, typeof(RawImage));
+            var position = world.position;
+            marker.transform.localPosition = new Vector3(position.x * 4, position.z * 4, 0);
+            return Set(marker.AddComponent<MapMarker>(), ("activeIcon", Art("MarkerActive")), ("unactiveIcon", Art("MarkerInactive")), ("id", id),
+                ("name", name), ("worldPos", world), ("lastPositionMap", marker.transform), ("biomeType", BiomeType.Forest),
+                ("teleportMachine", machine), ("buildingBase", camp));
+        }
+
+        static GameObject Trigger(string name, GameObject parent, float radius, params System.Type[] components)
+        {
+            var trigger = Go(name, parent, typeof(SphereCollider));
+            trigger.layer = 9;
+            Set(trigger.GetComponent<SphereCollider>(), ("isTrigger", true), ("radius", radius));
+            foreach (var type in components) trigger.AddComponent(type);
+            return trigger;
+        }
+
+        /// <summary>
+        /// The base camp: its trigger with the raid timer, the base with its raid spawner, the camp
+        /// switch, lamps and raid indicator, and the powered machines with their batteries.
+        /// </summary>
+        static void BaseCamp(GameObject forest)
+        {
+            var area = At(Trigger("Camp", forest, 15, typeof(AreaTriggerBase)), 30, 0, -20);
+            var camp = Go("Base", area);
+            var baseLights = Go("BaseLights", camp);
+            var lightBase = Set(baseLights.AddComponent<LightBase>(), ("greenLight", Go("Green", baseLights)), ("yellowLight", Go("Yellow", baseLights)),
+                ("redLight", Go("Red", baseLights)));
+            var building = Set(camp.AddComponent<BuildingBase>(), ("attackTime", 900f), ("baseID", 1), ("radius", 15f), ("grid", Go("Grid", camp)),
+                ("lights", new[] { lightBase }));
+            Set(lightBase, ("buildingBase", building));
+            Set(camp.AddComponent<RaidSpawner>(), ("raidSettings", Resources.Load<RaidSettings>("RaidSettings/BaseRaid")),
+                ("spawnPositions", new[] { At(Go("RaidSpawn", camp), 50, 0, -20).transform }));
+            var indicator = Go("RaidIndicator", camp);
+            Set(indicator.AddComponent<RaidIndicator>(), ("lightGreen", Go("Green", indicator)), ("lightYellow", Go("Yellow", indicator)),
+                ("lightRed", Go("Red", indicator)));
+            var lamp = At(Usable("CampSwitch", camp, "Generator", typeof(Animator), typeof(BaseInteraction)), 32, 0, -18);
+            Add<BaseInteraction>(lamp, ("baseID", 1), ("baseCenter", camp.transform), ("radius", 15f), ("baseLamp", Go("Lamp", lamp, typeof(Animator))),
+                ("sign", Go("Sign", lamp)), ("switchSound", new AudioClip()));
+            Set(area.GetComponent<AreaTriggerBase>(), ("mapMarker", Marker("Camp", 60, camp.transform, camp: building)));
+
+            var machines = Go("Machines", camp);
+            for (int i = 0; i < 2; i++)
+                Add<Battery>(At(Usable("Battery" + (i + 1), machines, "Generator", typeof(Battery)), 26 + i, 0, -24), ("amount", 50));
+            GameObject Powered(string name, float x, float z, params System.Type[] components)
+            {
+                var types = new List<System.Type> { typeof(Animator), typeof(SpriteRenderer), typeof(EnergyUser) };
+                types.AddRange(components);
+                var go = At(Usable(name, machines, "Generator", types.ToArray()), x, 0, z);
+                Add<EnergyUser>(go, ("requiredEnergy", 1), ("checkTime", 1f));
+                return go;
+            }
+            var drill = Powered("Drill", 24, -26, typeof(DrillInteraction));
+            Add<DrillInteraction>(drill, ("boltIcon", Go("Bolt", drill)), ("Loot", new[] { ItemAsset("Items/IronOre"), ItemAsset("Items/Scrap") }),
+                ("spawnLootPoints", new[] { Go("LootPoint", drill).transform }), ("soundClip", new AudioClip()));
+            var refinery = Powered("Refinery", 26, -26, typeof(RafineryInteraction));
+            Add<RafineryInteraction>(refinery, ("boltIcon", Go("Bolt", refinery)), ("readyIcon", Go("Ready", refinery)),
+                ("requiredItem", ItemAsset("Items/Oil")), ("readyItem", ItemAsset("Items/Fuel")), ("soundClip", new AudioClip()));
+            // Its view trigger (radius 8) stays clear of the camp trigger, which any trigger entering would set off.
+            var turret = Powered("Turret", 30, -44, typeof(TurretInteraction));
+            var top = Go("Top", turret, typeof(MeshRenderer));
+            var shot = Go("Shot", top, typeof(ParticleSystem), typeof(AttackInfo));
+            Add<TurretInteraction>(turret, ("damage", 10), ("viewRadius", 8f), ("rotationSpeed", 5f), ("shotTime", 1f), ("boltIcon", Go("Bolt", turret)),
+                ("turretTop", top.transform), ("raycastPoint", Go("RaycastPoint", top).transform), ("shotParticle", shot.GetComponent<ParticleSystem>()),
+                ("shotSounds", new[] { new AudioClip() }));
+            var repeller = Powered("Repeller", 30, -26, typeof(RepellerInteraction));
+            Add<RepellerInteraction>(repeller, ("particle", Go("Particle", repeller)), ("boltIcon", Go("Bolt", repeller)), ("soundClip", new AudioClip()));
+            var teleporter = Powered("BaseTeleporter", 32, -26, typeof(BaseTeleporterInteraction));
+            Add<BaseTeleporterInteraction>(teleporter, ("boltIcon", Go("Bolt", teleporter)));
+            var waterer = At(Usable("WateringMachine", machines, "GardenBed", typeof(WateringMachineInteraction)), 34, 0, -26);
+            Add<WateringMachineInteraction>(waterer, ("wateringRadius", 5f), ("waterParticle", Go("Water", waterer).AddComponent<ParticleSystem>()),
+                ("boltIcon", Go("Bolt", waterer)), ("requiredEnergy", 1));
+            var lampPost = At(Usable("Lamp", machines, "Generator", typeof(LampInteraction)), 36, 0, -26);
+            Go("Glass", lampPost, typeof(MeshRenderer));
+            Add<LampInteraction>(lampPost, ("requiredEnergy", 1), ("lightOn", new Material()), ("lightOff", new Material()), ("lightOb", Go("Light", lampPost, typeof(Light))));
+        }
+
+        /// <summary>Doors and the cave with its way out, the teleport machine, the area and tutorial triggers, a street light.</summary>
+        static void Places(GameObject forest)
+        {
+            var inside = At(Go("CaveInside", forest), 200, 0, 200);
+            var outside = At(Go("CaveOutside", forest), -20, 0, 20);
+            Add<TeleportInteraction>(At(Usable("CaveEntrance", forest, "Gate", typeof(TeleportInteraction)), -20, 0, 22), ("targetPlace", inside.transform),
+                ("inside", true), ("isDark", true), ("biomeType", BiomeType.Forest), ("teleportSound", new AudioClip()));
+            Add<TeleportInteraction>(At(Usable("CaveExit", inside, "Gate", typeof(TeleportInteraction)), 202, 0, 200), ("targetPlace", outside.transform),
+                ("inside", false), ("isDark", false), ("biomeType", BiomeType.Forest), ("teleportSound", new AudioClip()));
+
+            var machine = At(Usable("TeleportMachine", forest, "Generator", typeof(TeleportMachineInteraction)), 50, 0, 10);
+            var teleport = Add<TeleportMachineInteraction>(machine, ("id", 1), ("activeSound", new AudioClip()), ("activeEffect", Inactive(Go("Effect", machine))));
+            Marker("TeleportMachine", 61, machine.transform, teleport);
+
+            var area = At(Trigger("MineArea", forest, 10, typeof(AreaTrigger)), -30, 0, -30);
+            Set(area.GetComponent<AreaTrigger>(), ("mapMarker", Marker("Mine", 62, area.transform)));
+            Set(At(Go("JournalTutorial", forest, typeof(SphereCollider)), 6, 0, 12).AddComponent<TutorialTrigger>(), ("radius", 3f), ("windowName", "Journal"));
+
+            var streetLight = At(Go("StreetLight", forest, typeof(Light)), 8, 3, 0);
+            Set(streetLight.AddComponent<LightIndividual>(), ("maxIntensity", 1f),
+                ("lightIntensity", new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.25f, 0), new Keyframe(0.6f, 0), new Keyframe(0.75f, 1))));
+        }
+
+        /// <summary>A spawner with the spawnable enemy kinds (the wheel robot and the walker), and the boss spawner with its boss.</summary>
+        static void Enemies(GameObject forest)
+        {
+            Set(At(Go("Spawner", forest), -40, 0, 30).AddComponent<Spawner>(), ("patrolRadius", 6f), ("enemies", new[] { "Enemy", "Walker" }));
+            var boss = At(Go("Boss", forest, typeof(CapsuleCollider), typeof(MeshRenderer), typeof(Animator), typeof(AudioSource), typeof(NavMeshAgent)), 70, 0, -60);
+            boss.layer = 10;
+            Set(boss.AddComponent<BossController.BallBossAI>(), ("restPoseCycleTime", 10f), ("restPoseTime", 3f), ("steamSounds", new[] { new AudioClip() }),
+                ("unactiveDistance", 30f), ("activeDistance", 20f), ("startAttackDistance", 8f), ("endAttackDistance", 10f));
+            var fire = Go("FirePositions", boss);
+            Go("Fire1", fire);
+            Set(boss.AddComponent<BossController.BallBossFight>(), ("attackTime", 2f), ("fireAttackParticle", Go("Fire", boss, typeof(ParticleSystem))),
+                ("fireAttackPositions", fire.transform), ("headBone", Go("Head", boss).transform), ("gunBone", Go("Gun", boss).transform),
+                ("fireSounds", new[] { new AudioClip() }), ("rotationSpeed", 3f));
+            Set(boss.AddComponent<BossStats>(), ("maxHealth", 200), ("dropItems", StandIn.GetPrefab("EnemyLoot")));
+            Set(boss.AddComponent<HitDetector>(), ("normalMaterial", new Material()), ("hitMaterial", new Material()),
+                ("hitsSounds", new[] { new AudioClip() }), ("render", boss.GetComponent<MeshRenderer>()), ("colorChangeTime", 0.1f));
+            boss.SetActive(false);
+            Set(At(Go("BossSpawner", forest), 70, 0, -60).AddComponent<BossController.BossSpawner>(), ("BossID", 1), ("boss", boss),
+                ("chaseDistance", 20f), ("reactionDistance", 14f));
+        }
+
+        static List<ObjectPooler.Pool> Pools()
+        {
+            var pools = new List<ObjectPooler.Pool>();
+            foreach (var (tag, size) in new[] { ("Sparks", 3), ("CircleDustEffect", 3), ("Poof", 2), ("Gears", 2), ("TimerBar", 3), ("DropCrafting", 5),
+                ("DropBubble", 3), ("Enemy", 2), ("Walker", 2), ("EnemyRaid", 3), ("EnemyRaidHeavy", 2) })
+                pools.Add(new ObjectPooler.Pool { tag = tag, prefab = StandIn.GetPrefab(tag), size = size });
+            return pools;
+        }
+    }
+}
