@@ -18,39 +18,15 @@ namespace Tests
 
         public MenuTests() => ToMenu();
 
-        static void ToMenu()
-        {
-            StandIn.Step();
-            StandIn.Step();
-        }
-
         static void Restart(string dataPath)
         {
             Host.Scenes.Start(dataPath);
             ToMenu();
         }
 
-        static GameObject Find(string path) => StandIn.Find(path) ?? throw new ArgumentException("No active object " + path);
-
-        static void Click(string path) => Click(Find(path));
-
-        static void Click(GameObject target)
-        {
-            StandIn.Click(target);
-            StandIn.Step();
-        }
-
-        static string Label(string path) => Find(path).GetComponent<TMP_Text>().text;
-
         static string Label(Transform parent, string child) => parent.Find(child).GetComponent<TMP_Text>().text;
 
         static T Widget<T>(string path) where T : Component => Find(path).GetComponent<T>();
-
-        static void RunUntilMain()
-        {
-            for (int i = 0; i < 600 && StandIn.ActiveScene != "Main"; i++) StandIn.Step();
-            Assert.Equal("Main", StandIn.ActiveScene);
-        }
 
         SettingsContainer SettingsFile() => JsonUtility.FromJson<SettingsContainer>(File.ReadAllText(Path.Combine(dataPath, "settings.json")));
 
@@ -79,7 +55,7 @@ namespace Tests
             Assert.NotNull(StandIn.Find(Window + "Lock/Closed"));
 
             Click(Window + "Play");
-            RunUntilMain();
+            RunUntilScene("Main");
             Assert.Equal("Ada", GameplayManager.playerName);
             Assert.Equal(DifficultyLevel.Hard, GameplayManager.currentDifficultyLevel);
             Assert.True(GameplayManager.isLocked);
@@ -139,7 +115,7 @@ namespace Tests
             Assert.Equal("2. Bob " + older, Label(slots.GetChild(1), "Description"));
 
             Click(slots.GetChild(0).gameObject);
-            RunUntilMain();
+            RunUntilScene("Main");
             Assert.Equal(auto, SaveSystem.savePath);
         }
 

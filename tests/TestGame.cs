@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using TMPro;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,5 +20,65 @@ namespace Tests
         }
 
         public void Dispose() => Directory.Delete(dataPath, true);
+
+        /// <summary>Boot loads the Menu in the next frames.</summary>
+        protected static void ToMenu()
+        {
+            StandIn.Step();
+            StandIn.Step();
+        }
+
+        protected static GameObject Find(string path) => StandIn.Find(path) ?? throw new ArgumentException("No active object " + path);
+
+        protected static void Click(string path) => Click(Find(path));
+
+        protected static void Click(GameObject target)
+        {
+            StandIn.Click(target);
+            StandIn.Step();
+        }
+
+        protected static string Label(string path) => Find(path).GetComponent<TMP_Text>().text;
+
+        /// <summary>The object's state and the texts under it, as the host's look line prints them.</summary>
+        protected static string Look(string path) => Host.Program.Look(Find(path));
+
+        protected static void Hold(string key, float seconds)
+        {
+            StandIn.PressKey(key);
+            StandIn.Run(seconds);
+            StandIn.ReleaseKey(key);
+            StandIn.Step();
+        }
+
+        protected static void RunUntilScene(string scene)
+        {
+            for (int i = 0; i < 600 && StandIn.ActiveScene != scene; i++) StandIn.Step();
+            Assert.Equal(scene, StandIn.ActiveScene);
+        }
+
+        /// <summary>Holds the left button on a tutorial window's close button until it closes.</summary>
+        protected static void CloseTutorial(string window)
+        {
+            StandIn.PressKey("Mouse0");
+            StandIn.Click(Find("Canvas/Tutorial/" + window + "/Close"));
+            StandIn.Run(1f);
+            StandIn.ReleaseKey("Mouse0");
+            StandIn.Step();
+        }
+
+        /// <summary>Main as a new game reaches it from the menu, past the intro and its tutorials: the player has control.</summary>
+        protected static void PlayNewGame()
+        {
+            GameplayManager.currentDifficultyLevel = DifficultyLevel.Normal;
+            GameplayManager.playerName = "Ada";
+            GameplayManager.isLocked = false;
+            SaveSystem.savePath = null;
+            StandIn.LoadScene("Main");
+            StandIn.Run(5.5f);
+            CloseTutorial("Start01");
+            StandIn.Run(0.5f);
+            CloseTutorial("Start02");
+        }
     }
 }
