@@ -93,6 +93,7 @@ namespace Host
                 ("selectedIcon", UI("Selected", autoRun)), ("hintInfo", UI("Hint", autoRun)), ("clickSound", new AudioClip()));
             var day = UI("Day", gui);
             Set(day.AddComponent<DayCounter>(), ("dayText", Text("Text", day, "")));
+            HelpControls(gui);
         }
 
         /// <summary>The player's inventory: the first nine slots are the hotbar.</summary>
@@ -161,6 +162,13 @@ namespace Host
                 window.SetActive(false);
                 messages.Add(new TutorialManager.TutorialMessage { name = name, window = window, delayTime = delay, useSpecialID = true, id = id });
             }
+            // The map hint leaves the player free and hides on its timer; its clip ends by switching the window off.
+            var map = UI("Map", tutorials, typeof(Animator), typeof(UnactiveEffect));
+            Set(Text("Text", map, "").gameObject.AddComponent<LangReader>(), ("langType", LangType.Tutorial), ("id", 6));
+            Set(map.AddComponent<TimeHideTutorialWindow>(), ("windowName", "Map"), ("timeToHide", 10f), ("bar", UI("Bar", map).AddComponent<Image>()));
+            StandIn.AddAnimationEvent(map.GetComponent<Animator>(), "hide", 0.3f, "Unactive");
+            map.SetActive(false);
+            messages.Add(new TutorialManager.TutorialMessage { name = "Map", window = map, useSpecialID = true, id = 6, independentWindow = true });
             Set(tutorials.AddComponent<TutorialManager>(), ("sound", new AudioClip()), ("messages", messages));
         }
 
@@ -199,12 +207,14 @@ namespace Host
             circleUI.SetActive(false);
             Set(UI("PopUps", canvas).AddComponent<PopUpManager>(), ("popUpPrefab", StandIn.GetPrefab("PopUp")));
 
-            var boss = UI("BossBar", canvas);
-            Set(boss.AddComponent<BossManager>(), ("bossBarUI", boss), ("bossBar", UI("Bar", boss).AddComponent<Image>()));
+            var boss = UI("Boss", canvas);
+            var bossBar = Inactive(UI("BossBar", boss));
+            Set(boss.AddComponent<BossManager>(), ("bossBarUI", bossBar), ("bossBar", UI("Bar", bossBar).AddComponent<Image>()));
             var cave = UI("CaveExit", canvas);
             var caveButton = UI("Button", cave);
             Set(caveButton.AddComponent<InstantCaveExitButton>(), ("normalButton", UI("Normal", caveButton)), ("selectedButton", UI("Selected", caveButton)));
             Set(cave.AddComponent<CaveInstantExitManager>(), ("caveButtonUI", caveButton));
+            caveButton.SetActive(false);
             var repair = UI("RepairQuest", canvas);
             var repairUI = UI("Panel", repair);
             Set(repair.AddComponent<RepairQuestManagerUI>(), ("UI", repairUI), ("slotParent", UI("Slots", repairUI).transform),
@@ -268,16 +278,20 @@ namespace Host
 
             var building = UI("Building", canvas);
             var list = UI("List", building);
+            // The slots are filled before the list shows, so they sit beside it, where their texts can be found.
             Set(building.AddComponent<CraftingMenu>(), ("menuUI", list), ("craftingSlotPrefab", StandIn.GetPrefab("CraftingSlot")),
-                ("slotsParent", UI("Slots", list).transform));
+                ("slotsParent", UI("Slots", building).transform));
             list.SetActive(false);
         }
+
+        /// <summary>The quest a game starts from, the quest manager's StartQuestId: 1, or a later quest for a test of the story.</summary>
+        public static int StartQuestId = 1;
 
         /// <summary>The quest manager, made last: its Awake sets up the first step at once.</summary>
         static void Quests(GameObject canvas)
         {
             var window = UI("Quest", canvas.transform.Find("PlayerGUI").gameObject);
-            Set(new GameObject("QuestManager").AddComponent<QuestManager>(), ("questSound", new AudioClip()), ("currentQuestMain", window),
+            Set(new GameObject("QuestManager").AddComponent<QuestManager>(), ("StartQuestId", StartQuestId), ("questSound", new AudioClip()), ("currentQuestMain", window),
                 ("questName", Text("QuestName", window, "")), ("subquestName", Text("SubquestName", window, "")),
                 ("questEvents", new QuestEvent[0]));
         }

@@ -15,7 +15,8 @@ namespace Host
             StandIn.RegisterPrefab("SaveSlot", () =>
             {
                 var slot = UI("SaveSlot", null, typeof(Image));
-                Set(slot.AddComponent<SaveSlot>(), ("description", Text("Description", slot, "")));
+                var save = Set(slot.AddComponent<SaveSlot>(), ("description", Text("Description", slot, "")));
+                PanelButton("Delete", slot, save.DeleteSave);
                 return slot;
             });
             StandIn.RegisterPrefab("DoneQuestSlot", () =>

@@ -26,8 +26,9 @@ namespace Host
             var hand = Go("RightHand", player);
             var shield = Go("Shield", player, typeof(SphereCollider), typeof(PlayerShield));
             shield.layer = 11;
+            shield.transform.localPosition = new Vector3(0, 1, 0.5f);
             var model = Go("Body", player, typeof(SkinnedMeshRenderer));
-            var hat = Go("Hat", model, typeof(SkinnedMeshRenderer));
+            var hat = Go("Hat", player, typeof(SkinnedMeshRenderer));
 
             Set(player.AddComponent<PlayerController>(), ("canMove", true), ("canRotate", true), ("canRun", true),
                 ("playerFallSound", new AudioClip()));

@@ -63,7 +63,7 @@ namespace Host
             {
                 var bed = Building("GardenBed", "GardenBed", typeof(FarmInteraction));
                 Set(bed.GetComponent<FarmInteraction>(), ("growPosition", Go("GrowPosition", bed).transform),
-                    ("emptyBucket", Resources.Load<Item>("Items/EmptyBucket")), ("waterIcon", Go("WaterIcon", bed)),
+                    ("emptyBucket", Resources.Load<Item>("Items/EmptyBucket")), ("waterIcon", Inactive(Go("WaterIcon", bed))),
                     ("splashSounds", new[] { new AudioClip() }), ("plantSound", new AudioClip()));
                 return bed;
             });
@@ -71,7 +71,7 @@ namespace Host
             {
                 var furnace = Building("Furnace", "Furnace", typeof(Animator), typeof(SpriteRenderer), typeof(EnergyUser), typeof(FurnaceInteraction));
                 Set(furnace.GetComponent<EnergyUser>(), ("requiredEnergy", 1));
-                Set(furnace.GetComponent<FurnaceInteraction>(), ("boltIcon", Go("BoltIcon", furnace)), ("readyIcon", Go("ReadyIcon", furnace)),
+                Set(furnace.GetComponent<FurnaceInteraction>(), ("boltIcon", Go("BoltIcon", furnace)), ("readyIcon", Inactive(Go("ReadyIcon", furnace, typeof(SpriteRenderer)))),
                     ("smokeEffect", Go("Smoke", furnace).AddComponent<ParticleSystem>()));
                 return furnace;
             });
@@ -139,13 +139,6 @@ namespace Host
             StandIn.RegisterPrefab("Cable", () => Model("Cable"));
             StandIn.RegisterPrefab("DropCrafting", () => Drop("DropCrafting", false));
             StandIn.RegisterPrefab("DropBubble", () => Drop("DropBubble", true));
-            StandIn.RegisterPrefab("EnemyLoot", () =>
-            {
-                var loot = new GameObject("EnemyLoot");
-                Set(loot.AddComponent<EnemyLootGenerator>(), ("lootItems", new System.Collections.Generic.List<Item>
-                    { Resources.Load<Item>("Items/Scrap"), Resources.Load<Item>("Items/Electroscrap") }), ("minLootAmount", 1), ("maxLootAmount", 3));
-                return loot;
-            });
             StandIn.RegisterPrefab("Enemy", () => WheelEnemy("Enemy", false));
             StandIn.RegisterPrefab("Walker", () => WheelEnemy("Walker", true));
             StandIn.RegisterPrefab("EnemyRaid", () => RaidEnemy("EnemyRaid", 30));
@@ -167,12 +160,21 @@ namespace Host
             return drop;
         }
 
+        /// <summary>An enemy's loot: an inactive child that drops its items where the enemy dies.</summary>
+        static GameObject Loot(GameObject enemy)
+        {
+            var loot = Inactive(Go("EnemyLoot", enemy));
+            Set(loot.AddComponent<EnemyLootGenerator>(), ("lootItems", new System.Collections.Generic.List<Item>
+                { Resources.Load<Item>("Items/Scrap"), Resources.Load<Item>("Items/Electroscrap") }), ("minLootAmount", 1), ("maxLootAmount", 3));
+            return loot;
+        }
+
         /// <summary>An enemy that can be hit: layer 10, stats with its loot, hit detector and outline (off).</summary>
         static GameObject Enemy(string name, int health, params Type[] components)
         {
             var enemy = new GameObject(name, typeof(CapsuleCollider), typeof(MeshRenderer), typeof(Animator), typeof(AudioSource), typeof(NavMeshAgent));
             enemy.layer = 10;
-            Set(enemy.AddComponent<AgentStats>(), ("maxHealth", health), ("dropItems", StandIn.GetPrefab("EnemyLoot")));
+            Set(enemy.AddComponent<AgentStats>(), ("maxHealth", health), ("dropItems", Loot(enemy)));
             Set(enemy.AddComponent<HitDetector>(), ("normalMaterial", new Material()), ("hitMaterial", new Material()),
                 ("hitsSounds", new[] { new AudioClip() }), ("render", enemy.GetComponent<MeshRenderer>()), ("colorChangeTime", 0.1f));
             Set(enemy.AddComponent<Outline>(), ("outlineMaterial", new Material())).enabled = false;

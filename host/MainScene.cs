@@ -27,6 +27,12 @@ namespace Host
             var player = Player();
             var canvas = Hud(player);
             Menus(canvas, player);
+            // Updated after the pointer's interaction, so the click that places a building does not also use it.
+            Set(new GameObject("BuildingMode").AddComponent<BuildingMode>(), ("groundMask", (LayerMask)LayerMask.GetMask("Ground")),
+                ("builtItemsParent", new GameObject("BuiltItems").transform));
+            // The save is applied in SaveSystem.Start: after the player's and the HUD's Start have set their
+            // starting values, before the world's (the biome sets, the bases) start from the loaded state.
+            new GameObject("SaveSystem", typeof(SaveSystem));
             World();
             Quests(canvas);
         }
@@ -38,7 +44,6 @@ namespace Host
             new GameObject("ControlMapsManager", typeof(ControlMapsManager));
             new GameObject("ControllerSettings", typeof(ControllerSettings));
             new GameObject("ActiveManager", typeof(ActiveManager));
-            new GameObject("SaveSystem", typeof(SaveSystem));
             new GameObject("AutoSaveManager", typeof(AutoSaveManager));
             new GameObject("AchievementsStats", typeof(AchievementsStats));
             new GameObject("HelpBoxManager", typeof(HelpBoxManager));
@@ -67,8 +72,6 @@ namespace Host
             new GameObject("DropManager", typeof(DropManager));
             Set(new GameObject("CookingManager").AddComponent<CookingManager>(), ("defaultFood", Resources.Load<Item>("Items/Soup")));
             Set(new GameObject("BuildingGun").AddComponent<BuildingGun>(), ("buildingGun", Resources.Load<Item>("Items/BuildingGun")));
-            Set(new GameObject("BuildingMode").AddComponent<BuildingMode>(), ("groundMask", (LayerMask)LayerMask.GetMask("Ground")),
-                ("builtItemsParent", new GameObject("BuiltItems").transform));
             Set(new GameObject("ItemRadarManager").AddComponent<ItemRadarManager>(), ("layerMask", (LayerMask)LayerMask.GetMask("Interaction")),
                 ("radarParticle", Go("RadarParticle", null)));
         }

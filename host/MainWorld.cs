@@ -17,6 +17,11 @@ namespace Host
             Ground("Path", "Path", 0, -6, 4);
             Ground("Water", "WaterSound", -6, -6, 4);
             Ground("CampFloor", "MetalSound", 30, -20, 6);
+            // A pit whose floor lies below the oxygen line.
+            var pit = At(Go("Pit", null, typeof(BoxCollider)), -50, -3, 50);
+            pit.tag = "Ground";
+            pit.layer = 8;
+            Set(pit.GetComponent<BoxCollider>(), ("center", new Vector3(0, -0.5f, 0)), ("size", new Vector3(10, 1, 10)));
             var forest = Go("Forest", null);
             Set(new GameObject("ObjectActivator").AddComponent<ObjectActivator>(), ("biomes", new[]
             {
@@ -70,7 +75,7 @@ namespace Host
 
             var gate = At(Usable("Gate", forest, "Gate", typeof(GateInteraction)), 40, 0, 40);
             var slot = At(Usable("GateLock", forest, "Gate", typeof(GateRequired)), 42, 0, 40);
-            var required = Add<GateRequired>(slot, ("mark", Inactive(Go("Mark", slot))), ("requiredItem", ItemAsset("Quests/Items/Keycard")),
+            var required = Add<GateRequired>(slot, ("mark", Inactive(Go("Mark", slot))), ("requiredItem", ItemAsset("Items/IronIngot")),
                 ("addAudio", new AudioClip()));
             Add<GateInteraction>(gate, ("GateID", 1), ("gateAnimator", Go("Doors", gate).AddComponent<Animator>()),
                 ("gateRequireds", new[] { required }), ("smokeParticle", Go("Smoke", gate).AddComponent<ParticleSystem>()));
@@ -82,6 +87,14 @@ namespace Host
                     new FilterRequired { item = ItemAsset("Items/Scrap"), requiredAmount = 3 },
                     new FilterRequired { item = ItemAsset("Items/Wire"), requiredAmount = 1 },
                 }));
+            // The mine's camp lies below the first oxygen line: it can be switched on once the filter is repaired.
+            var mineCamp = At(Usable("MineCampSwitch", forest, "Generator", typeof(Animator), typeof(BaseInteraction)), 48, -3, 50);
+            Add<BaseInteraction>(mineCamp, ("baseID", 2), ("baseCenter", mineCamp.transform), ("radius", 10f),
+                ("baseLamp", Go("Lamp", mineCamp, typeof(Animator))), ("sign", Go("Sign", mineCamp)), ("switchSound", new AudioClip()));
+
+            var socket = At(Usable("TeleportSocket", forest, "Generator", typeof(GiveQuestShow)), 52, 0, 10);
+            Add<GiveQuestShow>(socket, ("id", 2), ("requiredItem", ItemAsset("Quests/Items/TeleportPart")), ("addSound", new AudioClip()),
+                ("mark", Inactive(Go("Mark", socket))), ("showObject", Go("Part", socket)), ("giveQuestEvents", new GiveQuestShow.GiveQuestEvent[0]));
         }
 
         /// <summary>The world's machines, crafting places and pickups, one of each kind.</summary>
@@ -89,6 +102,8 @@ namespace Host
         {
             foreach (var (name, x) in new[] { ("Workbench", 20f), ("Chest", 22f), ("GardenBed", 24f), ("Furnace", 26f), ("Campfire", 28f) })
                 At(Object.Instantiate(StandIn.GetPrefab(name), forest.transform), x, 0, -14).name = name;
+            // The furnace's battery, within the 5 units EnergyUser searches.
+            Add<Battery>(At(Usable("Battery", forest, "Generator", typeof(Battery)), 27.5f, 0, -17), ("amount", 50));
             var chest = At(Usable("OldChest", forest, "Chest", typeof(Animator), typeof(CustomItemContainer), typeof(LootGenerator), typeof(ChestInteraction)), -4, 0, 8);
             Add<LootGenerator>(chest, ("biomeType", BiomeType.Forest));
             Add<ChestInteraction>(chest, ("openSound", new AudioClip()));
@@ -105,7 +120,7 @@ namespace Host
                 ("soundClip", new AudioClip()), ("canItems", new[] { ItemAsset("Items/SmallCan"), ItemAsset("Items/MediumCan"), ItemAsset("Items/LargeCan") }),
                 ("canGraphics", new[] { Go("Small", canMaker), Go("Medium", canMaker), Go("Large", canMaker) }));
             var tank = At(Usable("Tank", forest, "Well", typeof(TankInteraction)), -14, 0, 10);
-            Add<TankInteraction>(tank, ("waterLevelIcons", new[] { Go("Level1", tank), Go("Level2", tank), Go("Level3", tank) }),
+            Add<TankInteraction>(tank, ("waterLevelIcons", new[] { Go("Level0", tank), Go("Level1", tank), Go("Level2", tank), Go("Level3", tank), Go("Level4", tank) }),
                 ("addItem", ItemAsset("Items/WaterBucket")), ("takeItem", ItemAsset("Items/EmptyBucket")), ("soundClip", new AudioClip()));
             var pickup = At(Usable("Scrap", forest, "OldCrate", typeof(TakeItem)), 3, 0, 3);
             Add<TakeItem>(pickup, ("getItemName", true), ("pickUpSound", new AudioClip()),
@@ -143,24 +158,25 @@ namespace Host
             var area = At(Trigger("Camp", forest, 15, typeof(AreaTriggerBase)), 30, 0, -20);
             var camp = Go("Base", area);
             var baseLights = Go("BaseLights", camp);
-            var lightBase = Set(baseLights.AddComponent<LightBase>(), ("greenLight", Go("Green", baseLights)), ("yellowLight", Go("Yellow", baseLights)),
-                ("redLight", Go("Red", baseLights)));
+            var lightBase = Set(baseLights.AddComponent<LightBase>(), ("greenLight", Go("Green", baseLights)), ("yellowLight", Inactive(Go("Yellow", baseLights))),
+                ("redLight", Inactive(Go("Red", baseLights))));
             var building = Set(camp.AddComponent<BuildingBase>(), ("attackTime", 900f), ("baseID", 1), ("radius", 15f), ("grid", Go("Grid", camp)),
                 ("lights", new[] { lightBase }));
             Set(lightBase, ("buildingBase", building));
             Set(camp.AddComponent<RaidSpawner>(), ("raidSettings", Resources.Load<RaidSettings>("RaidSettings/BaseRaid")),
-                ("spawnPositions", new[] { At(Go("RaidSpawn", camp), 50, 0, -20).transform }));
+                ("spawnPositions", new[] { At(Go("RaidSpawn", camp), 36, 0, -52).transform }));
             var indicator = Go("RaidIndicator", camp);
-            Set(indicator.AddComponent<RaidIndicator>(), ("lightGreen", Go("Green", indicator)), ("lightYellow", Go("Yellow", indicator)),
-                ("lightRed", Go("Red", indicator)));
+            Set(indicator.AddComponent<RaidIndicator>(), ("lightGreen", Go("Green", indicator)), ("lightYellow", Inactive(Go("Yellow", indicator))),
+                ("lightRed", Inactive(Go("Red", indicator))));
             var lamp = At(Usable("CampSwitch", camp, "Generator", typeof(Animator), typeof(BaseInteraction)), 32, 0, -18);
             Add<BaseInteraction>(lamp, ("baseID", 1), ("baseCenter", camp.transform), ("radius", 15f), ("baseLamp", Go("Lamp", lamp, typeof(Animator))),
                 ("sign", Go("Sign", lamp)), ("switchSound", new AudioClip()));
             Set(area.GetComponent<AreaTriggerBase>(), ("mapMarker", Marker("Camp", 60, camp.transform, camp: building)));
 
             var machines = Go("Machines", camp);
-            for (int i = 0; i < 2; i++)
-                Add<Battery>(At(Usable("Battery" + (i + 1), machines, "Generator", typeof(Battery)), 26 + i, 0, -24), ("amount", 50));
+            // The third battery powers the turret, which stands on the raiders' way in from their spawn point; the fourth the watering machine and the lamp.
+            foreach (var (name, x, z) in new[] { ("Battery1", 26f, -24f), ("Battery2", 27f, -24f), ("Battery3", 28f, -44f), ("Battery4", 35f, -24f) })
+                Add<Battery>(At(Usable(name, machines, "Generator", typeof(Battery)), x, 0, z), ("amount", 50));
             GameObject Powered(string name, float x, float z, params System.Type[] components)
             {
                 var types = new List<System.Type> { typeof(Animator), typeof(SpriteRenderer), typeof(EnergyUser) };
@@ -208,6 +224,16 @@ namespace Host
             var teleport = Add<TeleportMachineInteraction>(machine, ("id", 1), ("activeSound", new AudioClip()), ("activeEffect", Inactive(Go("Effect", machine))));
             Marker("TeleportMachine", 61, machine.transform, teleport);
 
+            // The road between the forest and the desert: a door in each biome.
+            var desert = Object.FindObjectsOfType<ObjectActivator>()[0].biomes[1].biomeObjects;
+            var desertEnd = At(Go("DesertRoadEnd", desert), 300, 0, -300);
+            var forestEnd = At(Go("ForestRoadEnd", forest), 0, 0, -40);
+            Add<TeleportInteraction>(At(Usable("DesertRoad", forest, "Gate", typeof(TeleportInteraction)), 0, 0, -42), ("targetPlace", desertEnd.transform),
+                ("biomeType", BiomeType.Desert), ("teleportSound", new AudioClip()));
+            Add<TeleportInteraction>(At(Usable("ForestRoad", desert, "Gate", typeof(TeleportInteraction)), 300, 0, -302), ("targetPlace", forestEnd.transform),
+                ("biomeType", BiomeType.Forest), ("teleportSound", new AudioClip()));
+            Set(At(Go("MapTutorial", forest, typeof(SphereCollider)), -30, 0, -24).AddComponent<TutorialTrigger>(), ("radius", 3f), ("windowName", "Map"));
+
             var area = At(Trigger("MineArea", forest, 10, typeof(AreaTrigger)), -30, 0, -30);
             Set(area.GetComponent<AreaTrigger>(), ("mapMarker", Marker("Mine", 62, area.transform)));
             Set(At(Go("JournalTutorial", forest, typeof(SphereCollider)), 6, 0, 12).AddComponent<TutorialTrigger>(), ("radius", 3f), ("windowName", "Journal"));
@@ -230,7 +256,7 @@ namespace Host
             Set(boss.AddComponent<BossController.BallBossFight>(), ("attackTime", 2f), ("fireAttackParticle", Go("Fire", boss, typeof(ParticleSystem))),
                 ("fireAttackPositions", fire.transform), ("headBone", Go("Head", boss).transform), ("gunBone", Go("Gun", boss).transform),
                 ("fireSounds", new[] { new AudioClip() }), ("rotationSpeed", 3f));
-            Set(boss.AddComponent<BossStats>(), ("maxHealth", 200), ("dropItems", StandIn.GetPrefab("EnemyLoot")));
+            Set(boss.AddComponent<BossStats>(), ("maxHealth", 100), ("dropItems", Loot(boss)));
             Set(boss.AddComponent<HitDetector>(), ("normalMaterial", new Material()), ("hitMaterial", new Material()),
                 ("hitsSounds", new[] { new AudioClip() }), ("render", boss.GetComponent<MeshRenderer>()), ("colorChangeTime", 0.1f));
             boss.SetActive(false);

@@ -88,8 +88,8 @@ public class CanMakerInteraction : Interactable
         Slot slot = ItemManager.GetInventorySlotFromID(inventoryBar.selectedSlotID);
         if (CanAddItem(slot) == false) return;
 
-        // Stores the slot's InventoryItem reference before one is taken from the slot.
-        items.Add(slot.inventoryItem);
+        // Stores one unit of the slot's item before it is taken from the slot.
+        items.Add(new InventoryItem(slot.inventoryItem.item, 1, slot.inventoryItem.slotID, slot.inventoryItem.damaged));
 
         AddNotification("-1 ", slot.inventoryItem.item);
         ItemManager.TakeOneFromSlot(slot);

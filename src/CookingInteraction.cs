@@ -96,7 +96,7 @@ public class CookingInteraction : Interactable
         {
             // Items tagged "ready" are refused without any notification.
             if (slot.inventoryItem.item.tag == "ready") return;
-            items.Add(slot.inventoryItem);
+            items.Add(new InventoryItem(slot.inventoryItem.item, 1, slot.inventoryItem.slotID, slot.inventoryItem.damaged));
             ItemManager.TakeOneFromSlot(slot);
         }
         else

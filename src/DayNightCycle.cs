@@ -20,7 +20,7 @@ public class DayNightCycle : MonoBehaviour
 
     [Header("Player Place")]
     public bool inside;
-    public bool isDark;
+    [SerializeField] private bool _isDark;
     public Vector3 lastOutsidePos;
 
     [Header("Quest")]
@@ -46,6 +46,19 @@ public class DayNightCycle : MonoBehaviour
             {
                 NextDay();
             }
+        }
+    }
+
+    /// <summary>
+    /// In a dark place (a cave) the cave exit button is offered.
+    /// </summary>
+    public bool isDark
+    {
+        get { return _isDark; }
+        set
+        {
+            _isDark = value;
+            CaveInstantExitManager.instance.Active = value;
         }
     }
 

@@ -66,10 +66,8 @@ public class FurnaceInteraction : Interactable, IEnergyUser
 
         if(hasOre)
         {
-            // The ore is read from the slot after one is taken, so this depends on the slot item
-            // still being set when the last unit is taken.
-            ItemManager.TakeOneFromSlot(slot);
             currentOre = slot.inventoryItem.item as Ore;
+            ItemManager.TakeOneFromSlot(slot);
             string text = "-1 " + currentOre.GetName();
             notification.AddNotification(text, currentOre.icon);
             readyItem = currentOre.readyItem;

@@ -106,10 +106,10 @@ public class GameplayProfileManager : MonoBehaviour
 
     private void Start()
     {
-        // Subscribing in Start relies on GameplayManager.instance being set in its Awake. If
-        // GameplayManager.Start runs first, its first callback fires before this subscription, so
-        // defaultProfile stays in use until the difficulty changes.
+        // Subscribing in Start relies on GameplayManager.instance being set in its Awake. A level
+        // set before this subscription (a new or loaded game) is taken at once.
         GameplayManager.instance.OnDifficultyLevelChangeCallback += RefreshProfile;
+        RefreshProfile();
     }
 
     private void RefreshProfile()

@@ -50,16 +50,10 @@ public abstract class GiveQuestItem : Interactable
 
     public abstract void ActionLoad();
 
-    /// <summary>
-    /// Forcing isActive false here hides the mark, and runs after Load only if Load happened first,
-    /// which would undo a loaded state.
-    /// </summary>
     protected virtual void Start()
     {
         inventory = QuestInventory.instance;
         audioSource = PlayerController.instance.GetComponent<AudioSource>();
-
-        isActive = false;
     }
 
     public override void Interaction()

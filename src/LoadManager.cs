@@ -40,6 +40,7 @@ public static class LoadManager
 
 		MapZoom.instance.isExtraMarkerActive = data.hasExtraMarker;
 		MapZoom.instance.currentExtraMarkerPosition = data.extraMarkerPosition;
+		AutoRunButton.instance.LoadButton(data.constantRun);
 	}
 	public static void LoadInventory(System.Collections.Generic.List<InventoryItemData> inventory)
 	{
@@ -246,7 +247,7 @@ public static class LoadManager
     }
     public static void LoadMapMarkers(List<MapMarkerData> data)
     {
-        MapMarker[] markers = Map.instance.markersParent.GetComponentsInChildren<MapMarker>();
+        MapMarker[] markers = Map.instance.markersParent.GetComponentsInChildren<MapMarker>(true);
 
         for (int i = 0; i < markers.Length; i++)
         {

@@ -112,6 +112,10 @@ public static class QuestCheck
         {
             SetSubquestKill(subquest);
         }
+        else if (subquest.GetType() == typeof(SubquestPlace))
+        {
+            FindGiveInteraction(((SubquestPlace)subquest).placeID).canUse = true;
+        }
 
         // Not reached when the step is null, so the repair panel keeps its last state in that
         // case.

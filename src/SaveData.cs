@@ -548,6 +548,7 @@ public static class SaveManager
             currentSlot = PlayerInventoryNavigation.instance.selectedSlotID,
             hasExtraMarker = MapZoom.instance.isExtraMarkerActive,
             extraMarkerPosition = MapZoom.instance.currentExtraMarkerPosition,
+            constantRun = AutoRunButton.instance.autoRun,
         };
     }
 
@@ -761,7 +762,7 @@ public static class SaveManager
     {
         List<MapMarkerData> datas = new List<MapMarkerData>();
 
-        foreach (MapMarker marker in Map.instance.markersParent.GetComponentsInChildren<MapMarker>())
+        foreach (MapMarker marker in Map.instance.markersParent.GetComponentsInChildren<MapMarker>(true))
         {
             MapMarkerData data = new MapMarkerData();
             // Markers are identified by their sibling index under markersParent. Reordering those

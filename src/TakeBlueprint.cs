@@ -30,10 +30,6 @@ public class TakeBlueprint : Interactable, ISave
         AddItem();
     }
 
-    /// <summary>
-    /// EndInteraction runs twice, so the subquest check, Save and Destroy each run twice; the
-    /// second Save adds a duplicate position.
-    /// </summary>
     private void AddItem()
     {
         blueprintManager.blueprints.Add(craftingItem);
@@ -44,7 +40,6 @@ public class TakeBlueprint : Interactable, ISave
         }
 
         AddNotification();
-        EndInteraction();
 
         foreach (string text in showHelp)
         {

@@ -29,10 +29,6 @@ public class TakeQuestItem : Interactable, IName, ISave
         AddItem();
     }
 
-    /// <summary>
-    /// As with blueprints, EndInteraction runs twice, repeating the subquest check and adding the
-    /// saved position twice.
-    /// </summary>
     private void AddItem()
     {
         questInventory.questItems.Add(item);
@@ -43,7 +39,6 @@ public class TakeQuestItem : Interactable, IName, ISave
         }
 
         AddNotification();
-        EndInteraction();
 
         foreach (string text in showHelp)
         {

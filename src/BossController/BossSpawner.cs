@@ -54,7 +54,7 @@ namespace BossController
                 _isDead = value;
                 // A dead boss is deactivated, and OnTriggerEnter keeps it from coming back.
                 IsActive = false;
-                CheckIsSubquestDone();
+                if (_isDead) CheckIsSubquestDone();
             }
         }
 

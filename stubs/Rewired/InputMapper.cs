@@ -84,9 +84,10 @@ namespace Rewired
                 replaced = null;
 
             // Conflicts, as Rewired does by default (conflict checking on, the conflicting assignment replaced):
-            // any other binding of the same key in this map is removed, so a key drives one binding only.
-            foreach (ActionElementMap conflict in map.bindings.Where(b => b != replaced && b.elementIdentifierName == key).ToList())
-                map.DeleteElementMap(conflict.id);
+            // any other binding of the same key in the player's maps of every category is removed, so a key drives one binding only.
+            foreach (ControllerMap other in ReInput.AllPlayers().First(p => p.maps.Contains(map)).maps.Where(m => m.controllerType == map.controllerType))
+                foreach (ActionElementMap conflict in other.bindings.Where(b => b != replaced && b.elementIdentifierName == key).ToList())
+                    other.DeleteElementMap(conflict.id);
 
             Pole contribution = context.actionRange == AxisRange.Negative ? Pole.Negative : Pole.Positive;
             AxisRange range = context.actionRange == AxisRange.Full ? AxisRange.Full : AxisRange.Positive;

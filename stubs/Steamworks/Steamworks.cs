@@ -19,6 +19,17 @@ namespace Steamworks
         static readonly HashSet<string> achieved = new HashSet<string>();
         static readonly HashSet<string> pending = new HashSet<string>();
 
+        static SteamUserStats()
+        {
+            UnityEngine.StandIn.OnReset += () => achieved.Clear();
+        }
+
+        public static bool GetAchievement(string pchName, out bool pbAchieved)
+        {
+            pbAchieved = achieved.Contains(pchName);
+            return true;
+        }
+
         public static bool SetAchievement(string pchName)
         {
             pending.Add(pchName);

@@ -58,10 +58,10 @@ namespace UnityEngine.AI
     {
         public const int AllAreas = -1;
 
-        /// <summary>Everywhere is walkable here, so the nearest point on the NavMesh is the point itself.</summary>
+        /// <summary>Everywhere on the ground plane (y = 0) is walkable here, so the nearest point on the NavMesh is the point on the ground below or above it.</summary>
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition };
+            hit = new NavMeshHit { position = new Vector3(sourcePosition.x, 0f, sourcePosition.z) };
             return true;
         }
     }

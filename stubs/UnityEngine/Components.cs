@@ -104,7 +104,12 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
+        /// <summary>Plays; its particles fly along its forward axis, and the first solid collider they meet hears OnParticleCollision.</summary>
+        public void Play()
+        {
+            isPlaying = true;
+            Physics.ParticleHit(this);
+        }
 
         public void Stop() => isPlaying = false;
     }
@@ -144,7 +149,13 @@ namespace UnityEngine
 
         public Vector3 rootPosition => transform.position;
 
-        public void SetBool(string name, bool value) => parameters[name] = value;
+        /// <summary>A bool turned on starts what a scene tied to its name, as the transition its condition takes.</summary>
+        public void SetBool(string name, bool value)
+        {
+            bool was = parameters.TryGetValue(name, out var v) && v is bool b && b;
+            if (value && !was) SetTrigger(name);
+            parameters[name] = value;
+        }
 
         public void SetFloat(string name, float value) => parameters[name] = value;
 

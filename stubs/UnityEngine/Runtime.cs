@@ -128,7 +128,8 @@ namespace UnityEngine
             Environment.GetEnvironmentVariable("GAME_DATA_PATH") ??
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SurvivalGame");
 
-        public static bool isEditor => false;
+        /// <summary>A setting: the environment variable GAME_EDITOR=1 runs the game as in the editor.</summary>
+        public static bool isEditor => Environment.GetEnvironmentVariable("GAME_EDITOR") == "1";
 
         /// <summary>A setting: the environment variable GAME_LANGUAGE names a SystemLanguage (default English).</summary>
         public static SystemLanguage systemLanguage =>

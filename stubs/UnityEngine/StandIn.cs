@@ -90,6 +90,8 @@ namespace UnityEngine
         /// <summary>Unloads everything and starts again with an empty world (tests).</summary>
         public static void Reset(string persistentDataPath)
         {
+            if (Scene != null)
+                foreach (var go in Scene.objects.Where(g => g.transform.parent == null).ToList()) go.DestroyNow();
             Scene = new World();
             prefabs.Clear();
             held.Clear(); down.Clear(); pressed.Clear(); up.Clear(); released.Clear(); loads.Clear();
