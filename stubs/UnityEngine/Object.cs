@@ -227,13 +227,6 @@ namespace UnityEngine
 
         public int GetSiblingIndex() => parentRef == null ? 0 : parentRef.children.IndexOf(this);
 
-        public void SetSiblingIndex(int index)
-        {
-            if (parentRef == null) return;
-            parentRef.children.Remove(this);
-            parentRef.children.Insert(Math.Min(index, parentRef.children.Count), this);
-        }
-
         public Transform Find(string name) => children.FirstOrDefault(c => c.gameObject.name == name);
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();

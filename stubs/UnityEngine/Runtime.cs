@@ -152,8 +152,6 @@ namespace UnityEngine
 
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
 
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-
         internal static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
 
         public static void DrawLine(Vector3 start, Vector3 end) { }

@@ -53,9 +53,6 @@ namespace UnityEngine
         /// <summary>Raised by Reset, so the library stand-ins drop their state.</summary>
         public static event Action OnReset;
 
-        /// <summary>Raised after a scene is loaded, with its name.</summary>
-        public static event Action<string> SceneLoaded;
-
         public static string ActiveScene { get; private set; }
 
         /// <summary>The object under the pointer; the UI counts as hovered while this is a UI object.</summary>
@@ -90,8 +87,7 @@ namespace UnityEngine
         /// <summary>Unloads everything and starts again with an empty world (tests).</summary>
         public static void Reset(string persistentDataPath)
         {
-            if (Scene != null)
-                foreach (var go in Scene.objects.Where(g => g.transform.parent == null).ToList()) go.DestroyNow();
+            Unload();
             Scene = new World();
             prefabs.Clear();
             held.Clear(); down.Clear(); pressed.Clear(); up.Clear(); released.Clear(); loads.Clear();
@@ -110,8 +106,7 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             if (!scenes.TryGetValue(name, out var build)) throw new ArgumentException("Scene '" + name + "' is not registered");
-            foreach (var go in Scene.objects.Where(g => g.transform.parent == null).ToList()) go.DestroyNow();
-            var old = Scene;
+            Unload();
             Scene = new World();
             Scene.building = true;
             try { build(); }
@@ -122,7 +117,11 @@ namespace UnityEngine
             foreach (var go in Scene.objects.Where(g => g.activeInHierarchy).ToList())
                 foreach (var c in go.components.ToList())
                     if (!go.destroyed && go.activeInHierarchy) Lifecycle.Activate(c);
-            SceneLoaded?.Invoke(name);
+        }
+
+        static void Unload()
+        {
+            foreach (var go in Scene.objects.Where(g => g.transform.parent == null).ToList()) go.DestroyNow();
         }
 
         internal static AsyncOperation LoadSceneAsync(string name)

@@ -26,15 +26,12 @@ namespace UnityEngine
 
         public Vector3 origin { get; }
         public Vector3 direction { get; }
-
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct Resolution
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
     }
 
     public struct Keyframe
