@@ -324,6 +324,14 @@ namespace Tests
             Assert.True(Vector3.Distance(new Vector3(50, 0, 10), Position) < 0.01f);
             Assert.Null(StandIn.Find("Canvas/PlayerMenu/MainWindow"));
             Assert.True(DayNightCycle.instance.inside);
+
+            // The camp's marker takes the player to its powered base teleporter.
+            Walk(30, -30);
+            StandIn.Run(1.5f);
+            Walk(0, 0);
+            Hold("M", 0.05f);
+            Click(Map + "Content/Markers/Camp");
+            Assert.True(Vector3.Distance(new Vector3(32, 0.2f, -26), Position) < 0.01f);
         }
     }
 }
