@@ -85,6 +85,20 @@ namespace Tests
         public void ASavedGameLoadsBackFromThePauseMenuAndTheMainMenu()
         {
             PlayNewGame();
+            // A furnace built beside the forest's battery smelts an ore from the first slot.
+            Inventory.instance.AddItemToInventory(Resources.Load<Item>("Items/IronOre"), 1);
+            BlueprintManager.instance.blueprints.Add(Resources.Load<CraftingItem>("CraftingItems/Furnace"));
+            PlayerController.instance.transform.position = new Vector3(30, 0, -20);
+            StandIn.Run(1.5f);
+            Hold("B", 0.05f);
+            Click(Find("Canvas/Building/Slots").transform.GetChild(0).gameObject);
+            Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(30, 0, -17));
+            StandIn.Step();
+            Hold("Mouse0", 0.05f);
+            Hold("B", 0.05f);
+            StandIn.Run(1f);
+            Use("BuiltItems/Furnace(Clone)");
+            Assert.Empty(Inventory.instance.items);
             Use("Forest/Scrap");
             Use("Forest/Engineer");
             while (StandIn.Find("Canvas/Dialogue") != null) Click("Canvas/Dialogue/Continue");
@@ -102,6 +116,7 @@ namespace Tests
             Click(Pause + "Save/NewSave");
             StandIn.Run(0.2f);
             var saved = Read(SaveFile("save1.json"));
+            Assert.True(saved.craftingContainer.furnacesData.Single().canTake);
 
             OpenList("Load");
             Click(Slots("Load").Single(s => s.GetComponent<SaveSlot>().path.EndsWith("save1.json")));
@@ -122,6 +137,8 @@ namespace Tests
             RunUntilScene("Main");
             StandIn.Run(1f);
             AssertRestored(saved);
+            Use("BuiltItems/Furnace(Clone)");
+            Assert.Equal(1, Inventory.instance.items.Where(i => i.item.name == "IronIngot").Sum(i => i.amount));
         }
 
         static string Items(System.Collections.Generic.IEnumerable<InventoryItem> items) =>
@@ -130,7 +147,7 @@ namespace Tests
         static string Items(System.Collections.Generic.IEnumerable<InventoryItemData> items) =>
             string.Join(",", items.Select(i => i.itemID + "x" + i.amount + "@" + i.slotID));
 
-        /// <summary>The loaded game is as it was saved: the player, the items, the quest, the world objects and the day.</summary>
+        /// <summary>The loaded game is as it was saved: the player, the items, the quest, the world objects, the day and the built furnace with its ingot ready.</summary>
         static void AssertRestored(DataContainer saved)
         {
             Assert.True(Vector3.Distance(saved.playerData.position, PlayerController.instance.transform.position) < 0.01f);
@@ -148,6 +165,10 @@ namespace Tests
             Assert.Equal(Items(saved.chestsData.Single(c => c.pos == chest.transform.position).items), Items(chest.GetComponent<CustomItemContainer>().items));
             Assert.Equal(2, DayNightCycle.instance.day);
             Assert.InRange(DayNightCycle.instance.currentTime, saved.currentTime.time, saved.currentTime.time + 0.002f);
+            var furnace = Find("BuiltItems/Furnace(Clone)").transform;
+            Assert.True(Vector3.Distance(saved.craftingContainer.builtItemsData.Single().position, furnace.position) < 0.01f);
+            Assert.Same(Resources.Load<CraftingItem>("CraftingItems/Furnace"), furnace.GetComponent<BuiltItem>().craftingItem);
+            Assert.True(furnace.Find("ReadyIcon").gameObject.activeSelf);
         }
 
         /// <summary>The autosave slot, once the autosave's background write has had time to finish.</summary>
