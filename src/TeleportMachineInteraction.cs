@@ -47,11 +47,6 @@ public class TeleportMachineInteraction : Interactable
         EndInteraction();
     }
 
-    public override void EndInteraction()
-    {
-        base.EndInteraction();
-    }
-
     private void Active()
     {
         if (activeSound != null)
