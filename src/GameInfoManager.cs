@@ -36,7 +36,11 @@ public static class GameInfoManager
     {
         get
         {
+#if GOG
+            return GamePlatform.GOG;
+#else
             return GamePlatform.STEAM;
+#endif
         }
     }
 }

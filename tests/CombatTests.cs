@@ -13,7 +13,10 @@ namespace Tests
 
         static bool Stored(Achievement achievement)
         {
-            Steamworks.SteamUserStats.GetAchievement(achievement.ToString(), out bool achieved);
+            bool achieved = false;
+            uint time = 0;
+            if (GameInfoManager.Platform == GamePlatform.GOG) Galaxy.Api.GalaxyInstance.Stats().GetAchievement(achievement.ToString(), ref achieved, ref time);
+            else Steamworks.SteamUserStats.GetAchievement(achievement.ToString(), out achieved);
             return achieved;
         }
 

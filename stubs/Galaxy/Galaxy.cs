@@ -18,6 +18,11 @@ namespace Galaxy.Api
             if (achieved.Add(name)) UnityEngine.Debug.Log("GOG stand-in set achievement " + name);
         }
 
+        public void GetAchievement(string name, ref bool unlocked, ref uint unlockTime)
+        {
+            unlocked = achieved.Contains(name);
+        }
+
         public void StoreStatsAndAchievements() { }
     }
 
