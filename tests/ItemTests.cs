@@ -274,10 +274,7 @@ namespace Tests
 
             Hold("B", 0.05f);
             Assert.Equal("BuildingGun", PlayerController.instance.transform.Find("RightHand").GetChild(0).name.Replace("(Clone)", ""));
-            Click(Find("Canvas/Building/Slots").transform.GetChild(0).gameObject);
-            Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(24, 0, 26));
-            StandIn.Step();
-            Hold("Mouse0", 0.05f);
+            PlaceFirstBuilding(Camera.main.WorldToScreenPoint(new Vector3(24, 0, 26)));
             var built = Find("BuiltItems").transform;
             Assert.Equal(1, built.childCount);
             Assert.Same(workbench, built.GetChild(0).GetComponent<BuiltItem>().craftingItem);
@@ -368,10 +365,7 @@ namespace Tests
             BlueprintManager.instance.blueprints.Add(Resources.Load<CraftingItem>("CraftingItems/GardenBed"));
             Walk(34, -30);
             Hold("B", 0.05f);
-            Click(Find("Canvas/Building/Slots").transform.GetChild(0).gameObject);
-            Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(32.5f, 0, -28.5f));
-            StandIn.Step();
-            Hold("Mouse0", 0.05f);
+            PlaceFirstBuilding(Camera.main.WorldToScreenPoint(new Vector3(32.5f, 0, -28.5f)));
             Hold("B", 0.05f);
             var wateredBed = Find("BuiltItems").transform.GetChild(0).gameObject;
             Select(0);

@@ -83,10 +83,7 @@ namespace Tests
             Assert.Contains("Build it in the camp", Look(Quest));
 
             Hold("B", 0.1f);
-            Click(Find("Canvas/Building/Slots").transform.GetChild(0).gameObject);
-            Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-            StandIn.Step();
-            Hold("Mouse0", 0.1f);
+            PlaceFirstBuilding(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
             Hold("B", 0.1f);
             Assert.Contains("Report to the engineer", Look(Quest));
 

@@ -91,10 +91,7 @@ namespace Tests
             PlayerController.instance.transform.position = new Vector3(30, 0, -20);
             StandIn.Run(1.5f);
             Hold("B", 0.05f);
-            Click(Find("Canvas/Building/Slots").transform.GetChild(0).gameObject);
-            Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(30, 0, -17));
-            StandIn.Step();
-            Hold("Mouse0", 0.05f);
+            PlaceFirstBuilding(Camera.main.WorldToScreenPoint(new Vector3(30, 0, -17)));
             Hold("B", 0.05f);
             StandIn.Run(1f);
             Use("BuiltItems/Furnace(Clone)");

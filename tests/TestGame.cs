@@ -67,6 +67,15 @@ namespace Tests
             StandIn.Step();
         }
 
+        /// <summary>In the open building menu, picks its first item and places it where the pointer is at the screen point.</summary>
+        protected static void PlaceFirstBuilding(Vector3 screenPoint)
+        {
+            Click(Find("Canvas/Building/Slots").transform.GetChild(0).gameObject);
+            Input.mousePosition = screenPoint;
+            StandIn.Step();
+            Hold("Mouse0", 0.05f);
+        }
+
         /// <summary>Main as a new game reaches it from the menu, past the intro and its tutorials: the player has control.</summary>
         protected static void PlayNewGame()
         {
