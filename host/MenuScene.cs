@@ -77,7 +77,8 @@ namespace Host
                 ("unactiveAll", new[] { mainMenu, languageBox }));
 
             Links(main);
-            HelpControls(main);
+            // The button needs the player: the menu shows the window only.
+            HelpControls(main, false);
 
             var prologue = UI("Prologue", canvas);
             Text("Text", prologue, "Prologue");
@@ -156,11 +157,10 @@ namespace Host
             Set(link.AddComponent<LinkButton>(), ("url", "https://example.com/community"), ("text", Text("Label", link, "Community")));
         }
 
-        /// <summary>The help-controls button and its window, which reads the key of each field.</summary>
-        static void HelpControls(GameObject main)
+        /// <summary>The help-controls window, which reads the key of each field, and on the HUD its button.</summary>
+        static void HelpControls(GameObject main, bool withButton = true)
         {
             var help = UI("HelpControls", main);
-            var button = UI("HelpButton", help, typeof(Animator));
             var window = UI("HelpWindow", help, typeof(Animator));
             foreach (var (row, action, range) in MenuActions)
             {
@@ -169,6 +169,8 @@ namespace Host
                 Set(line.AddComponent<ReadButtonKey>(), ("buttonText", Text("Key", line, "")), ("buttonName", action),
                     ("controllerType", ControllerType.Keyboard), ("axisRange", range));
             }
+            if (!withButton) return;
+            var button = UI("HelpButton", help, typeof(Animator));
             Set(button.AddComponent<HelpControlsButton>(), ("parent", help), ("showIcon", UI("Show", button)),
                 ("showSelectedIcon", UI("ShowSelected", button)), ("closeIcon", UI("Close", button)),
                 ("lightNormal", UI("Light", button)), ("lightSelected", UI("LightSelected", button)),

@@ -18,10 +18,16 @@ namespace Tests
 
         public MenuTests() => ToMenu();
 
+        /// <summary>Starts the game again up to the Menu, which logs no exception.</summary>
         static void Restart(string dataPath)
         {
+            var log = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(log);
             Host.Scenes.Start(dataPath);
             ToMenu();
+            Console.SetOut(console);
+            Assert.DoesNotContain("Exception", log.ToString());
         }
 
         static string Label(Transform parent, string child) => parent.Find(child).GetComponent<TMP_Text>().text;
