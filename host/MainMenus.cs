@@ -138,19 +138,16 @@ namespace Host
         static void Video(GameObject root, GameObject panel)
         {
             var video = root.AddComponent<VideoSettings>();
-            var contrast = Widget<Slider>("Contrast", panel);
-            var brightness = Widget<Slider>("Brightness", panel);
             Set(video, ("resolution", Dropdown("Resolution", panel, video.SetResolution)), ("fullScreen", ToggleWidget("FullScreen", panel, video.SetFullScreen)),
-                ("shadows", Dropdown("Shadows", panel, video.SetShadows, "Off", "Low", "Medium", "High")),
+                ("shadows", Dropdown("Shadows", panel, video.SetShadows, "Off", "Low", "Medium", "High", "Very High")),
                 ("softShadows", ToggleWidget("SoftShadows", panel, video.SetSoftShadows)), ("highQualityFog", ToggleWidget("HighQualityFog", panel, video.SetFogQuality)),
                 ("helpButton", ToggleWidget("HelpButton", panel, video.SetHelpButton)),
-                ("textures", Dropdown("Textures", panel, video.SetTexturesQuality, "Low", "Medium", "High")),
+                ("textures", Dropdown("Textures", panel, video.SetTexturesQuality, "Full", "Half", "Quarter", "Eighth")),
                 ("ambientOccluson", ToggleWidget("AmbientOcclusion", panel, video.SetAmbientOcclusion)),
                 ("antyAliasing", Dropdown("AntiAliasing", panel, video.SetAntyaliasing, "Off", "2x", "4x", "8x")),
                 ("language", Dropdown("Language", panel, video.SetLanguage)), ("vSync", ToggleWidget("VSync", panel, video.SetVsync)),
-                ("contrast", contrast), ("brightness", brightness), ("directionalLight", StandIn.Find("Sun").GetComponent<Light>()));
-            contrast.onValueChanged.AddListener(_ => video.SetContrast());
-            brightness.onValueChanged.AddListener(_ => video.SetBrightness());
+                ("contrast", MenuSlider("Contrast", panel, -10, 10, 0, _ => video.SetContrast())),
+                ("brightness", MenuSlider("Brightness", panel, -10, 10, 0, _ => video.SetBrightness())), ("directionalLight", StandIn.Find("Sun").GetComponent<Light>()));
         }
 
         /// <summary>The controls panel: a remap button for each action, and reset, save and load.</summary>

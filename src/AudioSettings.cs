@@ -49,6 +49,10 @@ public class AudioSettings : MonoBehaviour
 
     private void Save()
     {
+        // VideoSettings.Load sets the sliders from the file: nothing is saved until all are set.
+        if (VideoSettings.instance.isLoading)
+            return;
+
         SaveSettings.SaveGameSettings(SaveSettings.GetAllSettings());
     }
 

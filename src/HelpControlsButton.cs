@@ -75,6 +75,7 @@ public class HelpControlsButton : MonoBehaviour, IPointerEnterHandler, IPointerE
         // The handlers are subscribed in Start, after HelpBoxManager.Awake has set its instance.
         HelpBoxManager.instance.onHelpBoxStatusChangedCallback += Refresh;
         HelpBoxManager.instance.onHelpBoxHideCallback += HideWindow;
+        Refresh(HelpBoxManager.instance.IsActive);
     }
 
     private void Refresh(bool active)

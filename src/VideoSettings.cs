@@ -33,7 +33,7 @@ public class VideoSettings : MonoBehaviour
     public delegate void OnLanguageChanged();
     public OnLanguageChanged onLanguageChangedCallback;
 
-    bool isLoading;
+    public bool isLoading;
 
 
 

@@ -134,8 +134,8 @@ namespace Tests
             Assert.True(Widget<Toggle>(Video + "VSync").isOn);
             Assert.Equal(0.45f, SettingsFile().music);
 
-            Widget<TMP_Dropdown>(Video + "Shadows").value = 1;
-            Widget<TMP_Dropdown>(Video + "Textures").value = 2;
+            Widget<TMP_Dropdown>(Video + "Shadows").value = 4;
+            Widget<TMP_Dropdown>(Video + "Textures").value = 3;
             Widget<TMP_Dropdown>(Video + "AntiAliasing").value = 3;
             Click(Video + "Fog");
             Click(Video + "AmbientOcclusion");
@@ -149,14 +149,14 @@ namespace Tests
             Widget<Slider>("Canvas/Main/Settings/AudioPanel/Ambient").value = 0f;
 
             var file = SettingsFile();
-            Assert.Equal((1, 2, 3), (file.shadowsQuality, file.texturesQuality, file.antyAliasing));
+            Assert.Equal((4, 3, 3), (file.shadowsQuality, file.texturesQuality, file.antyAliasing));
             Assert.Equal((false, false, false, true), (file.highQualityFog, file.ambientOcclusion, file.vSync, file.hideHelpButton));
             Assert.Equal((5f, -3f), (file.contrast, file.brightness));
             Assert.Equal((0.1f, 0.9f, 0f), (file.music, file.soundFX, file.ambient));
 
             Restart(dataPath);
-            Assert.Equal((ShadowQuality.All, ShadowResolution.Low), (QualitySettings.shadows, QualitySettings.shadowResolution));
-            Assert.Equal((2, 8, 0), (QualitySettings.masterTextureLimit, QualitySettings.antiAliasing, QualitySettings.vSyncCount));
+            Assert.Equal((ShadowQuality.All, ShadowResolution.VeryHigh), (QualitySettings.shadows, QualitySettings.shadowResolution));
+            Assert.Equal((3, 8, 0), (QualitySettings.masterTextureLimit, QualitySettings.antiAliasing, QualitySettings.vSyncCount));
             Assert.False(HelpBoxManager.instance.IsActive);
             Camera.main.GetComponent<PostProcessVolume>().profile.TryGetSettings(out ColorGrading grading);
             Camera.main.GetComponent<PostProcessVolume>().profile.TryGetSettings(out AmbientOcclusion occlusion);
@@ -168,6 +168,17 @@ namespace Tests
             Assert.Equal(0.9f, AudioSettings.instance.sliderSfx.value);
             Click("Canvas/Main/MainMenu/Settings");
             Assert.False(Widget<Toggle>(Video + "Fog").isOn);
+
+            // A new game's pause menu takes the same values without changing them, and hides the help button.
+            Click("Canvas/Main/Settings/Back");
+            Click("Canvas/Main/MainMenu/Play");
+            StandIn.Run(0.6f);
+            Click(Window + "Play");
+            RunUntilScene("Main");
+            StandIn.Run(5.5f);
+            Assert.Equal(JsonUtility.ToJson(file), JsonUtility.ToJson(SettingsFile()));
+            Assert.NotNull(StandIn.Find("Canvas/PlayerGUI/Skills"));
+            Assert.Null(StandIn.Find("Canvas/PlayerGUI/HelpControls"));
         }
 
         [Fact]

@@ -176,9 +176,9 @@ namespace Tests
 
             Click(Pause + "Main/Settings");
             Click(Pause + "Settings/VideoMenu");
-            Find(Pause + "Settings/Video/HelpButton").GetComponent<Toggle>().isOn = true;
+            Click(Pause + "Settings/Video/HelpButton");
             Assert.Null(StandIn.Find("Canvas/PlayerGUI/HelpControls"));
-            Find(Pause + "Settings/Video/HelpButton").GetComponent<Toggle>().isOn = false;
+            Click(Pause + "Settings/Video/HelpButton");
             Assert.NotNull(StandIn.Find("Canvas/PlayerGUI/HelpControls"));
             Click(Pause + "Settings/Back");
             Click(Pause + "Main/Resume");
