@@ -43,6 +43,7 @@ public class SelectedLanguageButton : MonoBehaviour, IPointerEnterHandler, IPoin
     {
         // Assumes VideoSettings exists when this starts; unlike LangReader there is no null check.
         VideoSettings.instance.onLanguageChangedCallback += Refresh;
+        Refresh();
     }
 
     private void Refresh()

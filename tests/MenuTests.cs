@@ -185,7 +185,7 @@ namespace Tests
         public void LanguageFromTheListOrAFlagChangesEveryTextAndIsKept()
         {
             var play = Find("Canvas/Main/MainMenu/Play/Text").GetComponent<TMP_Text>();
-            var flag = Find("Canvas/Main/LanguageBox/SelectedLanguage/Flag").GetComponent<Image>();
+            string Flag() => Widget<Image>("Canvas/Main/LanguageBox/SelectedLanguage/Flag").sprite.name;
             Click("Canvas/Main/MainMenu/Settings");
             Widget<TMP_Dropdown>(Video + "Language").value = 1;
 
@@ -194,14 +194,16 @@ namespace Tests
             Assert.Equal("Wstecz", Label("Canvas/Main/Settings/Back/Text"));
             foreach (var reader in UnityEngine.Object.FindObjectsOfType<LangReader>())
                 Assert.Equal(LanguageManager.GetLangText(reader.id, reader.langType), reader.GetComponent<TMP_Text>().text);
-            Assert.Equal("FlagPolish", flag.sprite.name);
+            Assert.Equal("FlagPolish", Flag());
             Assert.Equal(SystemLanguage.Polish, SettingsFile().language);
 
-            Click("Canvas/Main/Settings/Back");
+            Restart(dataPath);
+            play = Find("Canvas/Main/MainMenu/Play/Text").GetComponent<TMP_Text>();
+            Assert.Equal(("Nowa gra", "FlagPolish"), (play.text, Flag()));
             Click("Canvas/Main/LanguageBox/Flags/English");
             Assert.Equal("en", LanguageManager.lang);
             Assert.Equal("New Game", play.text);
-            Assert.Equal("FlagEnglish", flag.sprite.name);
+            Assert.Equal("FlagEnglish", Flag());
             Assert.Equal(SystemLanguage.English, SettingsFile().language);
         }
 
