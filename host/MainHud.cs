@@ -86,8 +86,8 @@ namespace Host
             Set(player.GetComponent<PlayerController>(), ("sprintUI", sprint), ("bar", UI("Bar", sprint).AddComponent<Image>()));
             var skills = UI("Skills", gui);
             Set(player.GetComponent<PlayerSkills>(), ("notificationSound", new AudioClip()),
-                ("blacksmithingText", Text("Blacksmithing", skills, "")), ("alchemyText", Text("Alchemy", skills, "")),
-                ("technologyText", Text("Technology", skills, "")), ("managementText", Text("Management", skills, "")));
+                ("blacksmithingText", Text("Blacksmithing", skills, "0")), ("alchemyText", Text("Alchemy", skills, "0")),
+                ("technologyText", Text("Technology", skills, "0")), ("managementText", Text("Management", skills, "0")));
             var autoRun = UI("AutoRun", gui);
             Set(autoRun.AddComponent<AutoRunButton>(), ("greenLight", UI("Green", autoRun)), ("redLight", UI("Red", autoRun)),
                 ("selectedIcon", UI("Selected", autoRun)), ("hintInfo", UI("Hint", autoRun)), ("clickSound", new AudioClip()));

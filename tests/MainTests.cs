@@ -35,6 +35,7 @@ namespace Tests
             Assert.Contains("Move with W, A, S, D.", Look("Canvas/Tutorial/Start01"));
             Assert.Contains("Talk to the engineer", Look("Canvas/PlayerGUI/Quest"));
             Assert.True(StandIn.Find("Canvas/PlayerGUI").activeInHierarchy);
+            Assert.Equal("Skills (active) 0 | 0 | 0 | 0", Look("Canvas/PlayerGUI/Skills"));
 
             CloseTutorial("Start01");
             Assert.Null(StandIn.Find("Canvas/Tutorial/Start01"));
