@@ -1,11 +1,12 @@
 // The engine stand-in's own entry points, which the engine has no name for: scene and prefab
-// registration, one frame step, feeding keys and pointer events, and a reset for tests.
+// registration, one frame step, feeding keys, the mouse and pointer events, and a reset for tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -273,8 +274,36 @@ namespace UnityEngine
             PointerExit(target);
         }
 
+        /// <summary>Moves the mouse over an object: onto a UI object, which the pointer enters, or onto a world object's point on the screen.</summary>
+        public static void Point(GameObject target)
+        {
+            if (target.transform is RectTransform)
+            {
+                Input.mousePosition = target.transform.position;
+                PointerEnter(target);
+            }
+            else MoveMouse(Camera.main.WorldToScreenPoint(target.GetComponent<Collider>()?.bounds.center ?? target.transform.position));
+        }
+
+        /// <summary>Moves the mouse to a screen point off the UI: the pointer leaves the UI object it was over.</summary>
+        public static void MoveMouse(Vector3 screenPoint)
+        {
+            Input.mousePosition = screenPoint;
+            if (PointerTarget != null) PointerExit(PointerTarget);
+        }
+
+        /// <summary>Turns the mouse wheel by steps (up is positive) for one frame.</summary>
+        public static void Scroll(float steps)
+        {
+            Input.mouseScrollDelta = new Vector2(0, steps);
+            Step();
+            Input.mouseScrollDelta = Vector2.zero;
+        }
+
+        /// <summary>The pointer enters an object and leaves the one it was over.</summary>
         public static void PointerEnter(GameObject target)
         {
+            if (PointerTarget != null && PointerTarget != target) PointerExit(PointerTarget);
             PointerTarget = target;
             foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(new PointerEventData(EventSystem.current));
         }
@@ -285,26 +314,33 @@ namespace UnityEngine
             foreach (var h in target.GetComponents<IPointerExitHandler>()) h.OnPointerExit(new PointerEventData(EventSystem.current));
         }
 
-        /// <summary>Finds an active object of the current scene by its path of names, e.g. "Canvas/Menu/Play".</summary>
-        public static GameObject Find(string path)
+        /// <summary>The stand-in counts an image as filled once its fill is set: the scripts set it only on filled images.</summary>
+        public static bool IsFilled(Image image) => image.filled;
+
+        /// <summary>
+        /// Finds an active object (or any, with inactive) of the current scene by its path of names, e.g. "Canvas/Menu/Play";
+        /// a name as "Slot[2]" is the second of the objects with that name there.
+        /// </summary>
+        public static GameObject Find(string path, bool inactive = false)
         {
             var parts = path.Split('/');
-            foreach (var root in Scene.objects.Where(g => g.transform.parent == null && g.activeInHierarchy))
-            {
-                var found = Find(root.transform, parts, 0);
-                if (found != null) return found.gameObject;
-            }
+            var found = Find(Scene.objects.Where(g => g.transform.parent == null).Select(g => g.transform), parts, 0, inactive);
             // A bare name finds the first active object with that name anywhere.
-            return parts.Length == 1 ? Scene.objects.FirstOrDefault(g => g.name == path && g.activeInHierarchy) : null;
+            if (found == null && parts.Length == 1)
+                found = Find(Scene.objects.Where(g => inactive || g.activeInHierarchy).Select(g => g.transform), parts, 0, inactive);
+            return found?.gameObject;
         }
 
-        static Transform Find(Transform t, string[] parts, int i)
+        static Transform Find(IEnumerable<Transform> candidates, string[] parts, int i, bool inactive)
         {
-            if (t.gameObject.name != parts[i] || !t.gameObject.activeSelf) return null;
-            if (i == parts.Length - 1) return t;
-            foreach (var child in t.children)
+            string name = parts[i];
+            int open = name.LastIndexOf('['), n = 0;
+            if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out n)) name = name.Substring(0, open);
+            var matches = candidates.Where(t => t.gameObject.name == name && (inactive || t.gameObject.activeSelf));
+            foreach (var t in n > 0 ? matches.Skip(n - 1).Take(1) : matches)
             {
-                var f = Find(child, parts, i + 1);
+                if (i == parts.Length - 1) return t;
+                var f = Find(t.children, parts, i + 1, inactive);
                 if (f != null) return f;
             }
             return null;

@@ -115,7 +115,9 @@ namespace UnityEngine.UI
 
         [field: SerializeField] public Sprite sprite { get; set; }
 
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+        internal bool filled;
+
+        public float fillAmount { get => m_FillAmount; set { m_FillAmount = Mathf.Clamp01(value); filled = true; } }
     }
 
     public class RawImage : MaskableGraphic
