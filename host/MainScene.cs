@@ -42,7 +42,7 @@ namespace Host
         {
             new GameObject("GameStarterManager", typeof(GameStarterManager));
             new GameObject("ControlMapsManager", typeof(ControlMapsManager));
-            new GameObject("ControllerSettings", typeof(ControllerSettings));
+            Set(new GameObject("ControllerSettings").AddComponent<ControllerSettings>(), ("useGamepad", Environment.GetEnvironmentVariable("GAME_GAMEPAD") == "1"));
             new GameObject("ActiveManager", typeof(ActiveManager));
             new GameObject("AutoSaveManager", typeof(AutoSaveManager));
             new GameObject("AchievementsStats", typeof(AchievementsStats));
