@@ -66,7 +66,7 @@ namespace Host
                 ("mark", Inactive(Go("Mark", generator))), ("showObject", Go("Battery", generator)), ("hideObject", Go("Socket", generator)),
                 ("giveQuestEvents", new GiveQuestShow.GiveQuestEvent[0]));
             var door = Go("Door", forest, typeof(Animator));
-            var lever = At(Usable("Switch", forest, "Generator", typeof(Animator), typeof(SwitchDoor)), 18, 0, 14);
+            var lever = At(Usable("Switch", forest, "Switch", typeof(Animator), typeof(SwitchDoor)), 18, 0, 14);
             Add<SwitchDoor>(lever, ("switch_id", 1), ("door", door), ("triggerSwitch", "Switch"), ("triggerDoor", "Open"),
                 ("switchSound", new AudioClip()), ("mark", Inactive(Go("Mark", lever))));
 
@@ -88,7 +88,7 @@ namespace Host
                     new FilterRequired { item = ItemAsset("Items/Wire"), requiredAmount = 1 },
                 }));
             // The mine's camp lies below the first oxygen line: it can be switched on once the filter is repaired.
-            var mineCamp = At(Usable("MineCampSwitch", forest, "Generator", typeof(Animator), typeof(BaseInteraction)), 48, -3, 50);
+            var mineCamp = At(Usable("MineCampSwitch", forest, "Switch", typeof(Animator), typeof(BaseInteraction)), 48, -3, 50);
             Add<BaseInteraction>(mineCamp, ("baseID", 2), ("baseCenter", mineCamp.transform), ("radius", 10f),
                 ("baseLamp", Go("Lamp", mineCamp, typeof(Animator))), ("sign", Go("Sign", mineCamp)), ("switchSound", new AudioClip()));
 
@@ -113,9 +113,9 @@ namespace Host
             Add<BedInteraction>(At(Usable("Bed", forest, "Bed", typeof(BedInteraction)), -8, 0, 12), ("icon", Art("BedIcon")), ("renewHealth", true));
             Add<SignInteraction>(At(Usable("Sign", forest, "Sign", typeof(SignInteraction)), 2, 0, 6));
             Add<PointlessInteraction>(At(Usable("Rubbish", forest, "OldCrate", typeof(PointlessInteraction)), 4, 0, 6), ("sayName", true));
-            Add<BookInteraction>(At(Usable("Book", forest, "Sign", typeof(BookInteraction)), 6, 0, 6), ("skillType", BookInteraction.SkillType.Technology));
-            Add<SeedMakerInteraction>(At(Usable("SeedMaker", forest, "GardenBed", typeof(SeedMakerInteraction)), -10, 0, 10), ("addAudio", new AudioClip()));
-            var canMaker = At(Usable("CanMaker", forest, "Furnace", typeof(CanMakerInteraction)), -12, 0, 10);
+            Add<BookInteraction>(At(Usable("Book", forest, "Book", typeof(BookInteraction)), 6, 0, 6), ("skillType", BookInteraction.SkillType.Technology));
+            Add<SeedMakerInteraction>(At(Usable("SeedMaker", forest, "SeedMaker", typeof(SeedMakerInteraction)), -10, 0, 10), ("addAudio", new AudioClip()));
+            var canMaker = At(Usable("CanMaker", forest, "CanMaker", typeof(CanMakerInteraction)), -12, 0, 10);
             Add<CanMakerInteraction>(canMaker, ("statusIcons", new[] { Go("Empty", canMaker), Go("Working", canMaker), Go("Ready", canMaker) }),
                 ("soundClip", new AudioClip()), ("canItems", new[] { ItemAsset("Items/SmallCan"), ItemAsset("Items/MediumCan"), ItemAsset("Items/LargeCan") }),
                 ("canGraphics", new[] { Go("Small", canMaker), Go("Medium", canMaker), Go("Large", canMaker) }));
@@ -125,7 +125,7 @@ namespace Host
             var pickup = At(Usable("Scrap", forest, "OldCrate", typeof(TakeItem)), 3, 0, 3);
             Add<TakeItem>(pickup, ("getItemName", true), ("pickUpSound", new AudioClip()),
                 ("itemPackage", new ItemPackage { item = ItemAsset("Items/Scrap"), amount = 2, damaged = 100 }));
-            At(Usable("EndProlog", forest, "Gate", typeof(EndPrologInteraction)), 80, 0, 80);
+            At(Usable("EndProlog", forest, "EndProlog", typeof(EndPrologInteraction)), 80, 0, 80);
         }
 
         /// <summary>A marker on the big map for a world place (a teleport machine, a base, an area).</summary>
@@ -168,7 +168,7 @@ namespace Host
             var indicator = Go("RaidIndicator", camp);
             Set(indicator.AddComponent<RaidIndicator>(), ("lightGreen", Go("Green", indicator)), ("lightYellow", Inactive(Go("Yellow", indicator))),
                 ("lightRed", Inactive(Go("Red", indicator))));
-            var lamp = At(Usable("CampSwitch", camp, "Generator", typeof(Animator), typeof(BaseInteraction)), 32, 0, -18);
+            var lamp = At(Usable("CampSwitch", camp, "Switch", typeof(Animator), typeof(BaseInteraction)), 32, 0, -18);
             Add<BaseInteraction>(lamp, ("baseID", 1), ("baseCenter", camp.transform), ("radius", 15f), ("baseLamp", Go("Lamp", lamp, typeof(Animator))),
                 ("sign", Go("Sign", lamp)), ("switchSound", new AudioClip()));
             Set(area.GetComponent<AreaTriggerBase>(), ("mapMarker", Marker("Camp", 60, camp.transform, camp: building)));
@@ -181,7 +181,7 @@ namespace Host
             {
                 var types = new List<System.Type> { typeof(Animator), typeof(SpriteRenderer), typeof(EnergyUser) };
                 types.AddRange(components);
-                var go = At(Usable(name, machines, "Generator", types.ToArray()), x, 0, z);
+                var go = At(Usable(name, machines, name, types.ToArray()), x, 0, z);
                 Add<EnergyUser>(go, ("requiredEnergy", 1), ("checkTime", 1f));
                 return go;
             }
@@ -189,7 +189,7 @@ namespace Host
             Add<DrillInteraction>(drill, ("boltIcon", Go("Bolt", drill)), ("Loot", new[] { ItemAsset("Items/IronOre"), ItemAsset("Items/Scrap") }),
                 ("spawnLootPoints", new[] { Go("LootPoint", drill).transform }), ("soundClip", new AudioClip()));
             var refinery = Powered("Refinery", 26, -26, typeof(RafineryInteraction));
-            Add<RafineryInteraction>(refinery, ("boltIcon", Go("Bolt", refinery)), ("readyIcon", Go("Ready", refinery)),
+            Add<RafineryInteraction>(refinery, ("boltIcon", Go("Bolt", refinery)), ("readyIcon", Inactive(Go("Ready", refinery))),
                 ("requiredItem", ItemAsset("Items/Oil")), ("readyItem", ItemAsset("Items/Fuel")), ("soundClip", new AudioClip()));
             // Its view trigger (radius 8) stays clear of the camp trigger, which any trigger entering would set off.
             var turret = Powered("Turret", 30, -44, typeof(TurretInteraction));
@@ -199,7 +199,7 @@ namespace Host
                 ("turretTop", top.transform), ("raycastPoint", Go("RaycastPoint", top).transform), ("shotParticle", shot.GetComponent<ParticleSystem>()),
                 ("shotSounds", new[] { new AudioClip() }));
             var repeller = Powered("Repeller", 30, -26, typeof(RepellerInteraction));
-            Add<RepellerInteraction>(repeller, ("particle", Go("Particle", repeller)), ("boltIcon", Go("Bolt", repeller)), ("soundClip", new AudioClip()));
+            Add<RepellerInteraction>(repeller, ("particle", Inactive(Go("Particle", repeller))), ("boltIcon", Go("Bolt", repeller)), ("soundClip", new AudioClip()));
             var teleporter = Powered("BaseTeleporter", 32, -26, typeof(BaseTeleporterInteraction));
             Add<BaseTeleporterInteraction>(teleporter, ("boltIcon", Go("Bolt", teleporter)));
             var waterer = At(Usable("WateringMachine", machines, "GardenBed", typeof(WateringMachineInteraction)), 34, 0, -26);
@@ -207,7 +207,7 @@ namespace Host
                 ("boltIcon", Go("Bolt", waterer)), ("requiredEnergy", 1));
             var lampPost = At(Usable("Lamp", machines, "Generator", typeof(LampInteraction)), 36, 0, -26);
             Go("Glass", lampPost, typeof(MeshRenderer));
-            Add<LampInteraction>(lampPost, ("requiredEnergy", 1), ("lightOn", new Material()), ("lightOff", new Material()), ("lightOb", Go("Light", lampPost, typeof(Light))));
+            Add<LampInteraction>(lampPost, ("requiredEnergy", 1), ("lightOn", new Material()), ("lightOff", new Material()), ("lightOb", Inactive(Go("Light", lampPost, typeof(Light)))));
         }
 
         /// <summary>Doors and the cave with its way out, the teleport machine, the area and tutorial triggers, a street light.</summary>

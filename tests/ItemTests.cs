@@ -323,6 +323,8 @@ namespace Tests
             Inventory.instance.AddItemToInventory(Asset("Items/IronOre"), 1);
             Inventory.instance.AddItemToInventory(Asset("Items/Oil"), 1);
             Inventory.instance.AddItemToInventory(Asset("Items/MythrilOre"), 1);
+            foreach (var (machine, part) in new[] { ("Refinery", "Ready"), ("Repeller", "Particle"), ("Lamp", "Light") })
+                Assert.False(Shown(Machines + machine, part));
             Walk(25, -16);
             Assert.False(Shown("Forest/Furnace", "BoltIcon"));
             Use("Forest/Furnace");

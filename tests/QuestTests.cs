@@ -227,6 +227,9 @@ namespace Tests
         {
             PlayNewGame();
             PlayerSkills.instance.technology = 19;
+            foreach (var (path, name) in new[] { ("Book", "Book"), ("SeedMaker", "Seed Maker"), ("CanMaker", "Can Maker"), ("Drill", "Drill"),
+                ("Refinery", "Refinery"), ("Turret", "Turret"), ("CampSwitch", "Switch"), ("EndProlog", "End of Prologue") })
+                Assert.Equal(name, Find(path).GetComponent<Interactable>().GetName());
             Use("Book");
             Assert.Equal(20, PlayerSkills.instance.technology);
             Assert.Equal("20", Label("Canvas/PlayerGUI/Skills/Technology"));
