@@ -222,7 +222,8 @@ namespace Host
 
             var machine = At(Usable("TeleportMachine", forest, "Generator", typeof(TeleportMachineInteraction)), 50, 0, 10);
             var teleport = Add<TeleportMachineInteraction>(machine, ("id", 1), ("activeSound", new AudioClip()), ("activeEffect", Inactive(Go("Effect", machine))));
-            Marker("TeleportMachine", 61, machine.transform, teleport);
+            Set(At(Trigger("TeleportArea", forest, 5, typeof(AreaTrigger)), 50, 0, 10).GetComponent<AreaTrigger>(),
+                ("mapMarker", Marker("TeleportMachine", 61, machine.transform, teleport)));
 
             // The road between the forest and the desert: a door in each biome.
             var desert = Object.FindObjectsOfType<ObjectActivator>()[0].biomes[1].biomeObjects;

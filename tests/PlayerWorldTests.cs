@@ -320,6 +320,7 @@ namespace Tests
             Use("Forest/TeleportMachine");
             Walk(0, 0);
             Hold("M", 0.05f);
+            Assert.True(Find(Map + "Content/Markers/TeleportMachine").GetComponent<MapMarker>().IsActive);
             Click(Map + "Content/Markers/TeleportMachine");
             Assert.True(Vector3.Distance(new Vector3(50, 0, 10), Position) < 0.01f);
             Assert.Null(StandIn.Find("Canvas/PlayerMenu/MainWindow"));
