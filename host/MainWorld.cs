@@ -102,6 +102,8 @@ namespace Host
         {
             foreach (var (name, x) in new[] { ("Workbench", 20f), ("Chest", 22f), ("GardenBed", 24f), ("Furnace", 26f), ("Campfire", 28f) })
                 At(Object.Instantiate(StandIn.GetPrefab(name), forest.transform), x, 0, -14).name = name;
+            foreach (var (name, type, x) in new[] { ("Forge", TableItemType.Forge, 30f), ("AlchemyTable", TableItemType.Alchemy, 32f) })
+                Add<TableInteraction>(At(Usable(name, forest, name, typeof(TableInteraction)), x, 0, -14), ("type", type));
             // The furnace's battery, within the 5 units EnergyUser searches.
             Add<Battery>(At(Usable("Battery", forest, "Generator", typeof(Battery)), 27.5f, 0, -17), ("amount", 50));
             var chest = At(Usable("OldChest", forest, "Chest", typeof(Animator), typeof(CustomItemContainer), typeof(LootGenerator), typeof(ChestInteraction)), -4, 0, 8);

@@ -149,6 +149,7 @@ namespace Tests
             PlayNewGame();
             Inventory.instance.AddItemToInventory(Asset("Items/Scrap"), 4);
             Inventory.instance.AddItemToInventory(Asset("Items/Electroscrap"), 1);
+            Inventory.instance.AddItemToInventory(Asset("Items/IronIngot"), 2);
             Walk(5, 5);
             Use("Forest/Book");
             Assert.Equal(1, PlayerSkills.instance.technology);
@@ -182,6 +183,16 @@ namespace Tests
             StandIn.Run(0.5f);
             Assert.Null(StandIn.Find(Table));
             Assert.Null(InteractionInfo.instance.currentInteraction);
+
+            Walk(31, -16);
+            Use("Forest/Forge");
+            Assert.Equal(3, recipes.childCount);
+            Click(recipes.GetChild(1).gameObject);
+            Click(Table + "Craft");
+            Assert.Equal(1, Count("Helmet"));
+            Click(Table + "Close");
+            Use("Forest/AlchemyTable");
+            Assert.Equal("Herbal Tea", Label(Table + "Name"));
         }
     
         static void Select(int slot) => Hold((slot + 1).ToString(), 0.05f);
