@@ -100,8 +100,9 @@ namespace Host
         /// <summary>The world's machines, crafting places and pickups, one of each kind.</summary>
         static void Machines(GameObject forest)
         {
-            foreach (var (name, x) in new[] { ("Workbench", 20f), ("Chest", 22f), ("GardenBed", 24f), ("Furnace", 26f), ("Campfire", 28f) })
-                At(Object.Instantiate(StandIn.GetPrefab(name), forest.transform), x, 0, -14).name = name;
+            // The garden bed lies within the watering machine's 5 units.
+            foreach (var (name, x, z) in new[] { ("Workbench", 20f, -14f), ("Chest", 22f, -14f), ("GardenBed", 33f, -28f), ("Furnace", 26f, -14f), ("Campfire", 28f, -14f) })
+                At(Object.Instantiate(StandIn.GetPrefab(name), forest.transform), x, 0, z).name = name;
             foreach (var (name, type, x) in new[] { ("Forge", TableItemType.Forge, 30f), ("AlchemyTable", TableItemType.Alchemy, 32f) })
                 Add<TableInteraction>(At(Usable(name, forest, name, typeof(TableInteraction)), x, 0, -14), ("type", type));
             // The furnace's battery, within the 5 units EnergyUser searches.
@@ -124,9 +125,10 @@ namespace Host
             var tank = At(Usable("Tank", forest, "Well", typeof(TankInteraction)), -14, 0, 10);
             Add<TankInteraction>(tank, ("waterLevelIcons", new[] { Go("Level0", tank), Go("Level1", tank), Go("Level2", tank), Go("Level3", tank), Go("Level4", tank) }),
                 ("addItem", ItemAsset("Items/WaterBucket")), ("takeItem", ItemAsset("Items/EmptyBucket")), ("soundClip", new AudioClip()));
-            var pickup = At(Usable("Scrap", forest, "OldCrate", typeof(TakeItem)), 3, 0, 3);
-            Add<TakeItem>(pickup, ("getItemName", true), ("pickUpSound", new AudioClip()),
-                ("itemPackage", new ItemPackage { item = ItemAsset("Items/Scrap"), amount = 2, damaged = 100 }));
+            // The pickups: the scrap, and what a machine, a recipe or the pot takes that no loot or machine gives.
+            foreach (var (item, x, z) in new[] { ("Scrap", 3f, 3f), ("Oil", 27f, -29f), ("Carrot", 22f, -11f), ("Tomato", 24f, -11f), ("RedHerb", -2f, 12f), ("BlueHerb", 0f, 12f) })
+                Add<TakeItem>(At(Usable(item, forest, "OldCrate", typeof(TakeItem)), x, 0, z), ("getItemName", true), ("pickUpSound", new AudioClip()),
+                    ("itemPackage", new ItemPackage { item = ItemAsset("Items/" + item), amount = 2, damaged = 100 }));
             At(Usable("EndProlog", forest, "EndProlog", typeof(EndPrologInteraction)), 80, 0, 80);
         }
 

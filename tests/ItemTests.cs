@@ -332,7 +332,6 @@ namespace Tests
             const string Machines = "Forest/Camp/Base/Machines/";
             PlayNewGame();
             Inventory.instance.AddItemToInventory(Asset("Items/IronOre"), 1);
-            Inventory.instance.AddItemToInventory(Asset("Items/Oil"), 1);
             Inventory.instance.AddItemToInventory(Asset("Items/MythrilOre"), 1);
             foreach (var (machine, part) in new[] { ("Refinery", "Ready"), ("Repeller", "Particle"), ("Lamp", "Light") })
                 Assert.False(Shown(Machines + machine, part));
@@ -348,15 +347,16 @@ namespace Tests
             Assert.Equal(1, Count("IronIngot"));
             StandIn.Run(1.5f);
             Assert.True(Shown("Forest/Furnace", "BoltIcon"));
-            Select(2);
+            Select(1);
             Use("Forest/Furnace");
             Assert.Equal(1, Count("MythrilOre"));
 
             Walk(25, -29);
-            Select(1);
+            Use("Forest/Oil");
+            Select(2);
             Use(Machines + "Refinery");
             Use(Machines + "Drill");
-            Assert.Equal(0, Count("Oil"));
+            Assert.Equal(1, Count("Oil"));
             StandIn.Run(50.5f);
             Use(Machines + "Refinery");
             Assert.Equal(1, Count("Fuel"));
@@ -372,42 +372,40 @@ namespace Tests
         [Fact]
         public void SeedsPlantedAndWateredByBucketOrMachineGrowIntoFoodForTheHarvest()
         {
+            const string Bed = "BuiltItems/GardenBed(Clone)";
             PlayNewGame();
             Inventory.instance.AddItemToInventory(Resources.Load<Item>("FarmItems/CarrotSeeds"), 2);
             Inventory.instance.AddItemToInventory(Asset("Items/WaterBucket"), 1);
             BlueprintManager.instance.blueprints.Add(Resources.Load<CraftingItem>("CraftingItems/GardenBed"));
-            Walk(34, -30);
-            Hold("B", 0.05f);
-            PlaceFirstBuilding(Camera.main.WorldToScreenPoint(new Vector3(32.5f, 0, -28.5f)));
-            Hold("B", 0.05f);
-            var wateredBed = Find("BuiltItems").transform.GetChild(0).gameObject;
+            Walk(33, -30);
             Select(0);
-            Point(wateredBed);
-            Hold("F", 0.05f);
+            Use("Forest/GardenBed");
             Assert.Equal(1, Count("CarrotSeeds"));
 
             Walk(24, -16);
+            Hold("B", 0.05f);
+            PlaceFirstBuilding(Camera.main.WorldToScreenPoint(new Vector3(24, 0, -14)));
+            Hold("B", 0.05f);
             Select(0);
-            Use("Forest/GardenBed");
+            Use(Bed);
             Assert.Equal(0, Count("CarrotSeeds"));
-            Assert.NotNull(StandIn.Find("Forest/GardenBed/Sprout(Clone)"));
+            Assert.NotNull(StandIn.Find(Bed + "/Sprout(Clone)"));
             StandIn.Run(10.5f);
-            Assert.True(Shown("Forest/GardenBed", "WaterIcon"));
+            Assert.True(Shown(Bed, "WaterIcon"));
 
             Select(1);
-            Use("Forest/GardenBed");
+            Use(Bed);
             Assert.Same(Asset("Items/EmptyBucket"), Find("Canvas/PlayerGUI/Inventory/Slots/Slot2").GetComponent<Slot>().inventoryItem.item);
-            Assert.False(Shown("Forest/GardenBed", "WaterIcon"));
+            Assert.False(Shown(Bed, "WaterIcon"));
             StandIn.Run(29f);
-            Use("Forest/GardenBed");
+            Use(Bed);
             Assert.Equal(0, Count("Carrot"));
             Assert.Contains("Still growing", Notices());
             StandIn.Run(1.5f);
-            Use("Forest/GardenBed");
+            Use(Bed);
             Assert.Equal(1, Count("Carrot"));
-            Walk(34, -30);
-            Point(wateredBed);
-            Hold("F", 0.05f);
+            Walk(33, -30);
+            Use("Forest/GardenBed");
             Assert.Equal(2, Count("Carrot"));
         }
     }
