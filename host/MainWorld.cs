@@ -191,7 +191,7 @@ namespace Host
             }
             var drill = Powered("Drill", 24, -26, typeof(DrillInteraction));
             Add<DrillInteraction>(drill, ("boltIcon", Go("Bolt", drill)), ("Loot", new[] { ItemAsset("Items/IronOre"), ItemAsset("Items/Scrap") }),
-                ("spawnLootPoints", new[] { Go("LootPoint", drill).transform }), ("soundClip", new AudioClip()));
+                ("spawnLootPoints", new[] { At(Go("LootPoint", drill), 24, 0, -28).transform }), ("soundClip", new AudioClip()));
             var refinery = Powered("Refinery", 26, -26, typeof(RafineryInteraction));
             Add<RafineryInteraction>(refinery, ("boltIcon", Go("Bolt", refinery)), ("readyIcon", Inactive(Go("Ready", refinery))),
                 ("requiredItem", ItemAsset("Items/Oil")), ("readyItem", ItemAsset("Items/Fuel")), ("soundClip", new AudioClip()));

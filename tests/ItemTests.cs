@@ -360,7 +360,11 @@ namespace Tests
             StandIn.Run(50.5f);
             Use(Machines + "Refinery");
             Assert.Equal(1, Count("Fuel"));
-            Assert.Contains(Object.FindObjectsOfType<TakeItem>(), t => t.transform.position.x == 24 && t.transform.position.z == -26);
+            var drop = Object.FindObjectsOfType<TakeItem>().Single(t => t.name == "Item");
+            var (item, amount) = (drop.itemPackage.item.name, drop.itemPackage.amount);
+            Point(drop.gameObject);
+            Hold("F", 0.05f);
+            Assert.Equal(amount, Count(item));
 
             Walk(35, -28);
             Use(Machines + "Lamp");
