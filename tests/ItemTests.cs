@@ -149,6 +149,7 @@ namespace Tests
             PlayNewGame();
             Inventory.instance.AddItemToInventory(Asset("Items/Scrap"), 4);
             Inventory.instance.AddItemToInventory(Asset("Items/Electroscrap"), 1);
+            Inventory.instance.AddItemToInventory(Asset("Items/IronIngot"), 2);
             Walk(5, 5);
             Use("Forest/Book");
             Assert.Equal(1, PlayerSkills.instance.technology);
@@ -182,6 +183,16 @@ namespace Tests
             StandIn.Run(0.5f);
             Assert.Null(StandIn.Find(Table));
             Assert.Null(InteractionInfo.instance.currentInteraction);
+
+            Walk(31, -16);
+            Use("Forest/Forge");
+            Assert.Equal(3, recipes.childCount);
+            Click(recipes.GetChild(1).gameObject);
+            Click(Table + "Craft");
+            Assert.Equal(1, Count("Helmet"));
+            Click(Table + "Close");
+            Use("Forest/AlchemyTable");
+            Assert.Equal("Herbal Tea", Label(Table + "Name"));
         }
     
         static void Select(int slot) => Hold((slot + 1).ToString(), 0.05f);
@@ -321,8 +332,9 @@ namespace Tests
             const string Machines = "Forest/Camp/Base/Machines/";
             PlayNewGame();
             Inventory.instance.AddItemToInventory(Asset("Items/IronOre"), 1);
-            Inventory.instance.AddItemToInventory(Asset("Items/Oil"), 1);
             Inventory.instance.AddItemToInventory(Asset("Items/MythrilOre"), 1);
+            foreach (var (machine, part) in new[] { ("Refinery", "Ready"), ("Repeller", "Particle"), ("Lamp", "Light") })
+                Assert.False(Shown(Machines + machine, part));
             Walk(25, -16);
             Assert.False(Shown("Forest/Furnace", "BoltIcon"));
             Use("Forest/Furnace");
@@ -335,19 +347,24 @@ namespace Tests
             Assert.Equal(1, Count("IronIngot"));
             StandIn.Run(1.5f);
             Assert.True(Shown("Forest/Furnace", "BoltIcon"));
-            Select(2);
+            Select(1);
             Use("Forest/Furnace");
             Assert.Equal(1, Count("MythrilOre"));
 
             Walk(25, -29);
-            Select(1);
+            Use("Forest/Oil");
+            Select(2);
             Use(Machines + "Refinery");
             Use(Machines + "Drill");
-            Assert.Equal(0, Count("Oil"));
+            Assert.Equal(1, Count("Oil"));
             StandIn.Run(50.5f);
             Use(Machines + "Refinery");
             Assert.Equal(1, Count("Fuel"));
-            Assert.Contains(Object.FindObjectsOfType<TakeItem>(), t => t.transform.position.x == 24 && t.transform.position.z == -26);
+            var drop = Object.FindObjectsOfType<TakeItem>().Single(t => t.name == "Item");
+            var (item, amount) = (drop.itemPackage.item.name, drop.itemPackage.amount);
+            Point(drop.gameObject);
+            Hold("F", 0.05f);
+            Assert.Equal(amount, Count(item));
 
             Walk(35, -28);
             Use(Machines + "Lamp");
@@ -359,42 +376,40 @@ namespace Tests
         [Fact]
         public void SeedsPlantedAndWateredByBucketOrMachineGrowIntoFoodForTheHarvest()
         {
+            const string Bed = "BuiltItems/GardenBed(Clone)";
             PlayNewGame();
             Inventory.instance.AddItemToInventory(Resources.Load<Item>("FarmItems/CarrotSeeds"), 2);
             Inventory.instance.AddItemToInventory(Asset("Items/WaterBucket"), 1);
             BlueprintManager.instance.blueprints.Add(Resources.Load<CraftingItem>("CraftingItems/GardenBed"));
-            Walk(34, -30);
-            Hold("B", 0.05f);
-            PlaceFirstBuilding(Camera.main.WorldToScreenPoint(new Vector3(32.5f, 0, -28.5f)));
-            Hold("B", 0.05f);
-            var wateredBed = Find("BuiltItems").transform.GetChild(0).gameObject;
+            Walk(33, -30);
             Select(0);
-            Point(wateredBed);
-            Hold("F", 0.05f);
+            Use("Forest/GardenBed");
             Assert.Equal(1, Count("CarrotSeeds"));
 
             Walk(24, -16);
+            Hold("B", 0.05f);
+            PlaceFirstBuilding(Camera.main.WorldToScreenPoint(new Vector3(24, 0, -14)));
+            Hold("B", 0.05f);
             Select(0);
-            Use("Forest/GardenBed");
+            Use(Bed);
             Assert.Equal(0, Count("CarrotSeeds"));
-            Assert.NotNull(StandIn.Find("Forest/GardenBed/Sprout(Clone)"));
+            Assert.NotNull(StandIn.Find(Bed + "/Sprout(Clone)"));
             StandIn.Run(10.5f);
-            Assert.True(Shown("Forest/GardenBed", "WaterIcon"));
+            Assert.True(Shown(Bed, "WaterIcon"));
 
             Select(1);
-            Use("Forest/GardenBed");
+            Use(Bed);
             Assert.Same(Asset("Items/EmptyBucket"), Find("Canvas/PlayerGUI/Inventory/Slots/Slot2").GetComponent<Slot>().inventoryItem.item);
-            Assert.False(Shown("Forest/GardenBed", "WaterIcon"));
+            Assert.False(Shown(Bed, "WaterIcon"));
             StandIn.Run(29f);
-            Use("Forest/GardenBed");
+            Use(Bed);
             Assert.Equal(0, Count("Carrot"));
             Assert.Contains("Still growing", Notices());
             StandIn.Run(1.5f);
-            Use("Forest/GardenBed");
+            Use(Bed);
             Assert.Equal(1, Count("Carrot"));
-            Walk(34, -30);
-            Point(wateredBed);
-            Hold("F", 0.05f);
+            Walk(33, -30);
+            Use("Forest/GardenBed");
             Assert.Equal(2, Count("Carrot"));
         }
     }
