@@ -92,7 +92,7 @@ namespace Host
             Add<BaseInteraction>(mineCamp, ("baseID", 2), ("baseCenter", mineCamp.transform), ("radius", 10f),
                 ("baseLamp", Go("Lamp", mineCamp, typeof(Animator))), ("sign", Go("Sign", mineCamp)), ("switchSound", new AudioClip()));
 
-            var socket = At(Usable("TeleportSocket", forest, "Generator", typeof(GiveQuestShow)), 52, 0, 10);
+            var socket = At(Usable("TeleportSocket", forest, "TeleportSocket", typeof(GiveQuestShow)), 52, 0, 10);
             Add<GiveQuestShow>(socket, ("id", 2), ("requiredItem", ItemAsset("Quests/Items/TeleportPart")), ("addSound", new AudioClip()),
                 ("mark", Inactive(Go("Mark", socket))), ("showObject", Go("Part", socket)), ("giveQuestEvents", new GiveQuestShow.GiveQuestEvent[0]));
         }
@@ -106,7 +106,7 @@ namespace Host
             foreach (var (name, type, x) in new[] { ("Forge", TableItemType.Forge, 30f), ("AlchemyTable", TableItemType.Alchemy, 32f) })
                 Add<TableInteraction>(At(Usable(name, forest, name, typeof(TableInteraction)), x, 0, -14), ("type", type));
             // The furnace's battery, within the 5 units EnergyUser searches.
-            Add<Battery>(At(Usable("Battery", forest, "Generator", typeof(Battery)), 27.5f, 0, -17), ("amount", 50));
+            Add<Battery>(At(Usable("Battery", forest, "Battery", typeof(Battery)), 27.5f, 0, -17), ("amount", 50));
             var chest = At(Usable("OldChest", forest, "Chest", typeof(Animator), typeof(CustomItemContainer), typeof(LootGenerator), typeof(ChestInteraction)), -4, 0, 8);
             Add<LootGenerator>(chest, ("biomeType", BiomeType.Forest));
             Add<ChestInteraction>(chest, ("openSound", new AudioClip()));
@@ -122,11 +122,12 @@ namespace Host
             Add<CanMakerInteraction>(canMaker, ("statusIcons", new[] { Go("Empty", canMaker), Go("Working", canMaker), Go("Ready", canMaker) }),
                 ("soundClip", new AudioClip()), ("canItems", new[] { ItemAsset("Items/SmallCan"), ItemAsset("Items/MediumCan"), ItemAsset("Items/LargeCan") }),
                 ("canGraphics", new[] { Go("Small", canMaker), Go("Medium", canMaker), Go("Large", canMaker) }));
-            var tank = At(Usable("Tank", forest, "Well", typeof(TankInteraction)), -14, 0, 10);
+            var tank = At(Usable("Tank", forest, "Tank", typeof(TankInteraction)), -14, 0, 10);
             Add<TankInteraction>(tank, ("waterLevelIcons", new[] { Go("Level0", tank), Go("Level1", tank), Go("Level2", tank), Go("Level3", tank), Go("Level4", tank) }),
                 ("addItem", ItemAsset("Items/WaterBucket")), ("takeItem", ItemAsset("Items/EmptyBucket")), ("soundClip", new AudioClip()));
             // The pickups: the scrap, and what a machine, a recipe or the pot takes that no loot or machine gives.
-            foreach (var (item, x, z) in new[] { ("Scrap", 3f, 3f), ("Oil", 27f, -29f), ("Carrot", 22f, -11f), ("Tomato", 24f, -11f), ("RedHerb", -2f, 12f), ("BlueHerb", 0f, 12f) })
+            foreach (var (item, x, z) in new[] { ("Scrap", 3f, 3f), ("Oil", 27f, -29f), ("Carrot", 22f, -11f), ("Tomato", 24f, -11f), ("RedHerb", -2f, 12f), ("BlueHerb", 0f, 12f),
+                ("MythrilOre", 16f, -11f), ("Meteorite", 18f, -11f) })
                 Add<TakeItem>(At(Usable(item, forest, "OldCrate", typeof(TakeItem)), x, 0, z), ("getItemName", true), ("pickUpSound", new AudioClip()),
                     ("itemPackage", new ItemPackage { item = ItemAsset("Items/" + item), amount = 2, damaged = 100 }));
             At(Usable("EndProlog", forest, "EndProlog", typeof(EndPrologInteraction)), 80, 0, 80);
@@ -180,7 +181,7 @@ namespace Host
             var machines = Go("Machines", camp);
             // The third battery powers the turret, which stands on the raiders' way in from their spawn point; the fourth the watering machine and the lamp.
             foreach (var (name, x, z) in new[] { ("Battery1", 26f, -24f), ("Battery2", 27f, -24f), ("Battery3", 28f, -44f), ("Battery4", 35f, -24f) })
-                Add<Battery>(At(Usable(name, machines, "Generator", typeof(Battery)), x, 0, z), ("amount", 50));
+                Add<Battery>(At(Usable(name, machines, "Battery", typeof(Battery)), x, 0, z), ("amount", 50));
             GameObject Powered(string name, float x, float z, params System.Type[] components)
             {
                 var types = new List<System.Type> { typeof(Animator), typeof(SpriteRenderer), typeof(EnergyUser) };
@@ -206,10 +207,10 @@ namespace Host
             Add<RepellerInteraction>(repeller, ("particle", Inactive(Go("Particle", repeller))), ("boltIcon", Go("Bolt", repeller)), ("soundClip", new AudioClip()));
             var teleporter = Powered("BaseTeleporter", 32, -26, typeof(BaseTeleporterInteraction));
             Add<BaseTeleporterInteraction>(teleporter, ("boltIcon", Go("Bolt", teleporter)));
-            var waterer = At(Usable("WateringMachine", machines, "GardenBed", typeof(WateringMachineInteraction)), 34, 0, -26);
+            var waterer = At(Usable("WateringMachine", machines, "WateringMachine", typeof(WateringMachineInteraction)), 34, 0, -26);
             Add<WateringMachineInteraction>(waterer, ("wateringRadius", 5f), ("waterParticle", Go("Water", waterer).AddComponent<ParticleSystem>()),
                 ("boltIcon", Go("Bolt", waterer)), ("requiredEnergy", 1));
-            var lampPost = At(Usable("Lamp", machines, "Generator", typeof(LampInteraction)), 36, 0, -26);
+            var lampPost = At(Usable("Lamp", machines, "Lamp", typeof(LampInteraction)), 36, 0, -26);
             Go("Glass", lampPost, typeof(MeshRenderer));
             Add<LampInteraction>(lampPost, ("requiredEnergy", 1), ("lightOn", new Material()), ("lightOff", new Material()), ("lightOb", Inactive(Go("Light", lampPost, typeof(Light)))));
         }
@@ -219,12 +220,12 @@ namespace Host
         {
             var inside = At(Go("CaveInside", forest), 200, 0, 200);
             var outside = At(Go("CaveOutside", forest), -20, 0, 20);
-            Add<TeleportInteraction>(At(Usable("CaveEntrance", forest, "Gate", typeof(TeleportInteraction)), -20, 0, 22), ("targetPlace", inside.transform),
+            Add<TeleportInteraction>(At(Usable("CaveEntrance", forest, "Door", typeof(TeleportInteraction)), -20, 0, 22), ("targetPlace", inside.transform),
                 ("inside", true), ("isDark", true), ("biomeType", BiomeType.Forest), ("teleportSound", new AudioClip()));
-            Add<TeleportInteraction>(At(Usable("CaveExit", inside, "Gate", typeof(TeleportInteraction)), 202, 0, 200), ("targetPlace", outside.transform),
+            Add<TeleportInteraction>(At(Usable("CaveExit", inside, "Door", typeof(TeleportInteraction)), 202, 0, 200), ("targetPlace", outside.transform),
                 ("inside", false), ("isDark", false), ("biomeType", BiomeType.Forest), ("teleportSound", new AudioClip()));
 
-            var machine = At(Usable("TeleportMachine", forest, "Generator", typeof(TeleportMachineInteraction)), 50, 0, 10);
+            var machine = At(Usable("TeleportMachine", forest, "TeleportMachine", typeof(TeleportMachineInteraction)), 50, 0, 10);
             var teleport = Add<TeleportMachineInteraction>(machine, ("id", 1), ("activeSound", new AudioClip()), ("activeEffect", Inactive(Go("Effect", machine))));
             Set(At(Trigger("TeleportArea", forest, 5, typeof(AreaTrigger)), 50, 0, 10).GetComponent<AreaTrigger>(),
                 ("mapMarker", Marker("TeleportMachine", 61, machine.transform, teleport)));
@@ -233,9 +234,9 @@ namespace Host
             var desert = Object.FindObjectsOfType<ObjectActivator>()[0].biomes[1].biomeObjects;
             var desertEnd = At(Go("DesertRoadEnd", desert), 300, 0, -300);
             var forestEnd = At(Go("ForestRoadEnd", forest), 0, 0, -40);
-            Add<TeleportInteraction>(At(Usable("DesertRoad", forest, "Gate", typeof(TeleportInteraction)), 0, 0, -42), ("targetPlace", desertEnd.transform),
+            Add<TeleportInteraction>(At(Usable("DesertRoad", forest, "Door", typeof(TeleportInteraction)), 0, 0, -42), ("targetPlace", desertEnd.transform),
                 ("biomeType", BiomeType.Desert), ("teleportSound", new AudioClip()));
-            Add<TeleportInteraction>(At(Usable("ForestRoad", desert, "Gate", typeof(TeleportInteraction)), 300, 0, -302), ("targetPlace", forestEnd.transform),
+            Add<TeleportInteraction>(At(Usable("ForestRoad", desert, "Door", typeof(TeleportInteraction)), 300, 0, -302), ("targetPlace", forestEnd.transform),
                 ("biomeType", BiomeType.Forest), ("teleportSound", new AudioClip()));
             Set(At(Go("MapTutorial", forest, typeof(SphereCollider)), -30, 0, -24).AddComponent<TutorialTrigger>(), ("radius", 3f), ("windowName", "Map"));
 
