@@ -20,10 +20,14 @@ namespace Host
             StandIn.AddAnimationEvent(animator, "Attack_1", 0.3f, "EnableHitbox");
             StandIn.AddAnimationEvent(animator, "Attack_1", 0.6f, "EndHit");
             StandIn.AddAnimationEvent(animator, "Attack_1", 0.7f, "FightReset");
+            // The swing brings the raised hand down in front of the player for its hit, then raises it again.
+            StandIn.AddAnimationPose(animator, "Attack_1", 0.3f, "RightHand", new Vector3(0, 1, 0.8f));
+            StandIn.AddAnimationPose(animator, "Attack_1", 0.6f, "RightHand", new Vector3(0, 2.4f, 0));
             StandIn.AddAnimationState(animator, "Attack_1", "Attack", 0.7f);
             StandIn.AddAnimationState(animator, "StandUp", "StandUp", 4.1f);
 
             var hand = Go("RightHand", player);
+            hand.transform.localPosition = new Vector3(0, 2.4f, 0);
             var shield = Go("Shield", player, typeof(SphereCollider), typeof(PlayerShield));
             shield.layer = 11;
             shield.transform.localPosition = new Vector3(0, 1, 0.5f);

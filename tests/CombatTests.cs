@@ -24,17 +24,17 @@ namespace Tests
 
         static int Drops() => UnityEngine.Object.FindObjectsOfType<TakeItem>().Length;
 
-        /// <summary>A click of the left button in fight mode; the target steps into the blade once the hitbox is on.</summary>
+        /// <summary>Walks up to the target with the pointer on it and, standing there, swings with the left button.</summary>
         static void Strike(GameObject target)
         {
-            target.transform.position = Player.position + Player.forward * 3f;
-            StandIn.Step();
-            StandIn.PressKey("Mouse0");
-            StandIn.Step();
-            StandIn.ReleaseKey("Mouse0");
-            StandIn.Run(0.35f);
-            if (target) target.transform.position = Player.position + Player.forward * 0.9f;
-            StandIn.Run(0.45f);
+            for (int i = 0; i < 200 && (target.transform.position - Player.position).magnitude > 1.5f; i++)
+            {
+                Vector3 d = target.transform.position - Player.position;
+                Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
+                Hold(Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0 ? "D" : "A") : d.z > 0 ? "W" : "S", 0.05f);
+            }
+            Hold("Mouse0", 0.05f);
+            StandIn.Run(0.8f);
         }
 
         /// <summary>A left click on a world object: the pointer over its screen point.</summary>

@@ -124,15 +124,15 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Parameters are stored; a trigger starts what a scene tied to it (AddEvent, AddState) at once, as a transition
-    /// taken on the spot. Animation events and OnAnimatorMove are sent from Tick.
+    /// Parameters are stored; a trigger starts what a scene tied to it (AddEvent, AddPose, AddState) at once, as a transition
+    /// taken on the spot. Animation events, pose keys and OnAnimatorMove are sent from Tick.
     /// </summary>
     public class Animator : Behaviour
     {
-        [Serializable] class TriggerEvent { public string trigger, method; public float delay; }
+        [Serializable] class TriggerEvent { public string trigger, method, bone; public float delay; public Vector3 position; }
         [Serializable] class TriggerState { public string trigger, tag; public float duration; }
 
-        static readonly List<(Animator animator, string method, float time)> pending = new List<(Animator, string, float)>();
+        static readonly List<(Animator animator, TriggerEvent key, float time)> pending = new List<(Animator, TriggerEvent, float)>();
 
         [SerializeField] List<TriggerEvent> events = new List<TriggerEvent>();
         [SerializeField] List<TriggerState> states = new List<TriggerState>();
@@ -168,7 +168,7 @@ namespace UnityEngine
         {
             parameters[name] = true;
             if (!isActiveAndEnabled) return;
-            foreach (var e in events.Where(e => e.trigger == name)) pending.Add((this, e.method, Time.time + e.delay));
+            foreach (var e in events.Where(e => e.trigger == name)) pending.Add((this, e, Time.time + e.delay));
             foreach (var s in states.Where(s => s.trigger == name))
             {
                 stateTag = s.tag;
@@ -195,6 +195,10 @@ namespace UnityEngine
         internal void AddEvent(string trigger, float delay, string methodName)
             => events.Add(new TriggerEvent { trigger = trigger, delay = delay, method = methodName });
 
+        /// <summary>A clip's key on a bone: delay seconds (scaled time) after the trigger, the child at the path takes the local position.</summary>
+        internal void AddPose(string trigger, float delay, string bone, Vector3 position)
+            => events.Add(new TriggerEvent { trigger = trigger, delay = delay, bone = bone, position = position });
+
         /// <summary>After the trigger the current state has the tag for duration seconds.</summary>
         internal void AddState(string trigger, string tag, float duration)
             => states.Add(new TriggerState { trigger = trigger, tag = tag, duration = duration });
@@ -206,16 +210,21 @@ namespace UnityEngine
             {
                 pending.Remove(e);
                 if (e.animator == null || !e.animator.isActiveAndEnabled) continue;
+                if (e.key.bone != null)
+                {
+                    e.animator.transform.Find(e.key.bone).localPosition = e.key.position;
+                    continue;
+                }
                 bool received = false;
                 foreach (var c in e.animator.gameObject.components.OfType<MonoBehaviour>().ToList())
                 {
-                    var m = Lifecycle.Find(c.GetType(), e.method);
+                    var m = Lifecycle.Find(c.GetType(), e.key.method);
                     if (m == null || c.destroyed) continue;
                     received = true;
                     try { m.Invoke(c, null); }
                     catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
                 }
-                if (!received) Debug.LogError("'" + e.animator.name + "' AnimationEvent '" + e.method + "' has no receiver!");
+                if (!received) Debug.LogError("'" + e.animator.name + "' AnimationEvent '" + e.key.method + "' has no receiver!");
             }
             foreach (var go in StandIn.Scene.objects.ToList())
             {

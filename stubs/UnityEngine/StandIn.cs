@@ -81,6 +81,9 @@ namespace UnityEngine
         /// <summary>A clip's animation event, as a scene ties it to a trigger: the method is called delay seconds after it.</summary>
         public static void AddAnimationEvent(Animator animator, string trigger, float delay, string method) => animator.AddEvent(trigger, delay, method);
 
+        /// <summary>A clip's key on a bone, as a scene ties it to a trigger: delay seconds after it the child at the path takes the local position.</summary>
+        public static void AddAnimationPose(Animator animator, string trigger, float delay, string bone, Vector3 position) => animator.AddPose(trigger, delay, bone, position);
+
         /// <summary>A state the trigger leads to: its tag holds for duration seconds.</summary>
         public static void AddAnimationState(Animator animator, string trigger, string tag, float duration) => animator.AddState(trigger, tag, duration);
 
