@@ -13,15 +13,20 @@ namespace Host
         /// </summary>
         static void World()
         {
-            Ground("Ground", "Ground", 0, 0, 400);
+            // The ground leaves the mine's pit open (x 46 to 56, z 49 to 64.5).
+            foreach (var (x, z, size) in new[] { (0f, -151f, 400f), (0f, 264.5f, 400f), (-77f, 56.75f, 246f), (128f, 56.75f, 144f) })
+                Ground("Ground", "Ground", x, z, size);
             Ground("Path", "Path", 0, -6, 4);
             Ground("Water", "WaterSound", -6, -6, 4);
             Ground("CampFloor", "MetalSound", 30, -20, 6);
-            // A pit whose floor lies below the oxygen line.
-            var pit = At(Go("Pit", null, typeof(BoxCollider)), -50, -3, 50);
-            pit.tag = "Ground";
-            pit.layer = 8;
-            Set(pit.GetComponent<BoxCollider>(), ("center", new Vector3(0, -0.5f, 0)), ("size", new Vector3(10, 1, 10)));
+            // The pit: steps of 0.25 lead down from its north side to its floor at -3, below the oxygen line.
+            for (int i = 1; i <= 12; i++)
+            {
+                var pit = At(Go("Pit", null, typeof(BoxCollider)), 51, -0.25f * i, i < 12 ? 64.75f - 0.5f * i : 54);
+                pit.tag = "Ground";
+                pit.layer = 8;
+                Set(pit.GetComponent<BoxCollider>(), ("center", new Vector3(0, -0.5f, 0)), ("size", new Vector3(10, 1, i < 12 ? 0.5f : 10)));
+            }
             var forest = Go("Forest", null);
             Set(new GameObject("ObjectActivator").AddComponent<ObjectActivator>(), ("biomes", new[]
             {

@@ -100,16 +100,24 @@ namespace Tests
             Assert.Equal(hunger - 1, stats.currentHunger);
             Assert.Equal(hunger - 1 + " / 100", Label("Canvas/PlayerGUI/Stats/HungerText"));
 
-            // Down in the pit, below the oxygen line (at -2), the air runs out; above the line it comes back.
-            var controller = PlayerController.instance.GetComponent<CharacterController>();
-            controller.enabled = false;
-            PlayerController.instance.transform.position = new Vector3(-50, -3, 50);
-            controller.enabled = true;
+            // Down the steps into the mine's pit, below the oxygen line (at -2), the air runs out; back up above the line it comes back.
+            void WalkUntil(string key, System.Func<bool> there)
+            {
+                StandIn.PressKey(key);
+                for (int i = 0; i < 6000 && !there(); i++) StandIn.Step();
+                StandIn.ReleaseKey(key);
+                StandIn.Step();
+            }
+            WalkUntil("W", () => Position.z > 66);
+            WalkUntil("D", () => Position.x > 51);
+            WalkUntil("S", () => Position.z < 57);
+            Assert.Equal(-3f, Position.y, 3);
             StandIn.Run(3f);
             Assert.True(stats.currentOxygen < 100, Position.ToString());
             Assert.Equal(stats.currentOxygen + " / 100", Label("Canvas/PlayerGUI/Stats/OxygenText"));
+            WalkUntil("W", () => Position.z > 65);
+            Assert.Equal(0f, Position.y, 3);
             int oxygen = stats.currentOxygen;
-            Walk(0, 0);
             StandIn.Run(2f);
             Assert.True(stats.currentOxygen >= oxygen + 2);
 
