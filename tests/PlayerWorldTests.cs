@@ -130,6 +130,10 @@ namespace Tests
             Assert.True(stats.isDead);
             Assert.Equal(DeathType.Hunger, PlayerStats.deathType);
             RunUntilScene("Dead");
+            Assert.Contains("You starved to death.", Look("Canvas"));
+            Click("Canvas/Menu");
+            RunUntilScene("Menu");
+            Assert.True(Find("Canvas/Main/MainMenu/Load").activeInHierarchy);
         }
 
         [Fact]
