@@ -30,7 +30,7 @@ namespace Tests
             for (int i = 0; i < 200 && (target.transform.position - Player.position).magnitude > 1.5f; i++)
             {
                 Vector3 d = target.transform.position - Player.position;
-                Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
+                StandIn.Point(target);
                 Hold(Mathf.Abs(d.x) > Mathf.Abs(d.z) ? (d.x > 0 ? "D" : "A") : d.z > 0 ? "W" : "S", 0.05f);
             }
             Hold("Mouse0", 0.05f);
@@ -40,7 +40,7 @@ namespace Tests
         /// <summary>A left click on a world object: the pointer over its screen point.</summary>
         static void Use(string path)
         {
-            Input.mousePosition = Camera.main.WorldToScreenPoint(Find(path).transform.position + Vector3.up * 0.5f);
+            StandIn.Point(Find(path));
             Hold("Mouse0", 0.05f);
         }
 

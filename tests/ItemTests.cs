@@ -9,7 +9,7 @@ namespace Tests
         /// <summary>Puts the mouse over a world object, as the player points at it, and runs a frame.</summary>
         static void Point(GameObject target)
         {
-            Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position + new Vector3(0, 0.5f, 0));
+            StandIn.Point(target);
             StandIn.Step();
         }
 

@@ -29,7 +29,7 @@ namespace Tests
             var target = Find(path);
             Walk(target.transform.position.x, target.transform.position.z - 2);
             StandIn.Run(0.5f);
-            Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position + Vector3.up * 0.5f);
+            StandIn.Point(target);
             StandIn.Step();
             Hold("F", 0.05f);
         }

@@ -15,10 +15,11 @@ namespace Tests
         /// <summary>Goes up to a world object (the player is set beside it), points at it and clicks it, held for a time.</summary>
         static void Use(string path, float seconds = 0.1f)
         {
-            var at = Find(path).transform.position;
+            var target = Find(path);
+            var at = target.transform.position;
             PlayerController.instance.transform.position = new Vector3(at.x, 0, at.z - 2);
             StandIn.Run(0.5f);
-            Input.mousePosition = Camera.main.WorldToScreenPoint(at + Vector3.up * 0.5f);
+            StandIn.Point(target);
             StandIn.Step();
             Hold("Mouse0", seconds);
         }

@@ -76,7 +76,7 @@ namespace Tests
             var target = Find(path);
             PlayerController.instance.transform.position = target.transform.position + new Vector3(0, 0, -2);
             StandIn.Run(0.5f);
-            Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position + Vector3.up * 0.5f);
+            StandIn.Point(target);
             StandIn.Step();
             Hold("F", 0.05f);
         }
