@@ -266,6 +266,8 @@ namespace Host
         static void MapWindow(GameObject root, GameObject window)
         {
             var content = UI("Content", window, typeof(RawImage), typeof(Button));
+            // The map lies in the middle of the screen.
+            content.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
             var markers = UI("Markers", content);
             GameObject MapPoint(string name, GameObject parent, float x, float y)
             {

@@ -61,7 +61,7 @@ namespace Host
             backpack.GetComponent<MeshRenderer>().materials = new[] { new Material(), new Material() };
             Set(backpack.AddComponent<PlayerBackpackExtensions>(), ("itemParent", Go("BackpackItems", backpack).transform));
             var light = Go("PlayerLight", player, typeof(Light));
-            Set(new GameObject("LightManager").AddComponent<LightManager>(), ("playerLight", light.GetComponent<Light>()),
+            Set(new GameObject("LightManager").AddComponent<LightManager>(), ("playerLight", light.GetComponent<Light>()), ("playerLights", new System.Collections.Generic.List<string>()),
                 ("lightTags", new System.Collections.Generic.List<LightManager.LightTag> { LightTag("Default"), LightTag("Backpack") }));
 
             var camera = At(Go("Main Camera", null, typeof(Camera), typeof(PostProcessVolume)), 0, 12, -3);

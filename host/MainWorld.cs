@@ -75,8 +75,10 @@ namespace Host
             Add<SwitchDoor>(lever, ("switch_id", 1), ("door", door), ("triggerSwitch", "Switch"), ("triggerDoor", "Open"),
                 ("switchSound", new AudioClip()), ("mark", Inactive(Go("Mark", lever))));
 
-            Add<TakeBlueprint>(At(Usable("Blueprint", forest, "OldCrate", typeof(TakeBlueprint)), 22, 0, 30),
-                ("craftingItem", Resources.Load<CraftingItem>("CraftingItems/Workbench")), ("showHelp", new string[0]), ("pickUpSound", new AudioClip()));
+            // A blueprint for each building: the workbench's is the one the quest asks for.
+            foreach (var (building, x, z) in new[] { ("Workbench", 22f, 30f), ("Chest", 0f, 8f), ("Furnace", 24f, -18f), ("GardenBed", 31f, -31f), ("Campfire", -18f, 14f) })
+                Add<TakeBlueprint>(At(Usable(building == "Workbench" ? "Blueprint" : building + "Blueprint", forest, "OldCrate", typeof(TakeBlueprint)), x, 0, z),
+                    ("craftingItem", Resources.Load<CraftingItem>("CraftingItems/" + building)), ("showHelp", new string[0]), ("pickUpSound", new AudioClip()));
 
             var gate = At(Usable("Gate", forest, "Gate", typeof(GateInteraction)), 40, 0, 40);
             var slot = At(Usable("GateLock", forest, "Gate", typeof(GateRequired)), 42, 0, 40);
@@ -141,12 +143,13 @@ namespace Host
         /// <summary>A marker on the big map for a world place (a teleport machine, a base, an area).</summary>
         static MapMarker Marker(string name, int id, Transform world, TeleportMachineInteraction machine = null, BuildingBase camp = null)
         {
-            var markers = Object.FindObjectsOfType<Map>()[0].markersParent.gameObject;
-            var marker = UI(name, markers, typeof(RawImage));
-            var position = world.position;
-            marker.transform.localPosition = new Vector3(position.x * 4, position.z * 4, 0);
+            var map = Object.FindObjectsOfType<Map>()[0];
+            var marker = UI(name, map.markersParent.gameObject, typeof(RawImage));
+            // Where the map puts a world point, as it does the player's marker.
+            var position = world.position - map.worldCenter.position;
+            marker.transform.localPosition = new Vector3(position.x * map.MapScale, position.z * map.MapScale, 0);
             return Set(marker.AddComponent<MapMarker>(), ("activeIcon", Art("MarkerActive")), ("unactiveIcon", Art("MarkerInactive")), ("id", id),
-                ("name", name), ("worldPos", world), ("lastPositionMap", marker.transform), ("biomeType", BiomeType.Forest),
+                ("name", name), ("worldPos", world), ("lastPositionMap", world), ("biomeType", BiomeType.Forest),
                 ("teleportMachine", machine), ("buildingBase", camp));
         }
 

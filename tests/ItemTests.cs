@@ -266,11 +266,15 @@ namespace Tests
             Assert.False(player.Find("Hat").GetComponent<SkinnedMeshRenderer>().enabled);
             Assert.Equal(2, player.Find("Body").GetComponentsInChildren<ArmorInfo>().Length);
             Assert.NotNull(PlayerBackpackExtensions.instance.itemParent.GetComponentInChildren<BackpackLamp>());
+            Assert.Equal("Backpack", Assert.Single(LightManager.instance.playerLights));
 
             StandIn.PointerEnter(Find(Window + "Armor/Slots/Slot2"));
             StandIn.Step();
             Assert.Equal("Jacket", Label(Window + "Info/Name"));
             Assert.Equal("10", Label(Window + "Info/Armor/Defense"));
+            StandIn.Drag(Find(Window + "Backpack/Slots/Slot1"), Find(Bag + "1"));
+            StandIn.Step();
+            Assert.Empty(LightManager.instance.playerLights);
         }
     
         [Fact]
@@ -380,8 +384,8 @@ namespace Tests
             PlayNewGame();
             Inventory.instance.AddItemToInventory(Resources.Load<Item>("FarmItems/CarrotSeeds"), 2);
             Inventory.instance.AddItemToInventory(Asset("Items/WaterBucket"), 1);
-            BlueprintManager.instance.blueprints.Add(Resources.Load<CraftingItem>("CraftingItems/GardenBed"));
             Walk(33, -30);
+            Use("Forest/GardenBedBlueprint");
             Select(0);
             Use("Forest/GardenBed");
             Assert.Equal(1, Count("CarrotSeeds"));

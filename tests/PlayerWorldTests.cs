@@ -315,10 +315,11 @@ namespace Tests
             Assert.Contains(mine, global::Map.instance.discoveredMarkers);
             Assert.Equal(mine.activeIcon, mine.GetComponent<RawImage>().texture);
 
-            Input.mousePosition = new Vector3(900, 500, 0);
+            // An extra marker put on the camp's marker points the minimap at the camp.
+            Input.mousePosition = Find(Map + "Content/Markers/Camp").transform.position;
             Click(Map + "Content");
             StandIn.Step();
-            Assert.NotNull(StandIn.Find(Map + "Content/Markers/ExtraMarker"));
+            Assert.True(Vector3.Distance(new Vector3(30, 0, -20), MiniMapTarget.instance.extraTarget) < 0.01f);
             Assert.NotNull(StandIn.Find("Canvas/PlayerGUI/Minimap/ExtraPointerCenter/ExtraPointer"));
             Click(Map + "Content/Markers/ExtraMarker");
             Assert.Null(StandIn.Find(Map + "Content/Markers/ExtraMarker"));
@@ -337,6 +338,9 @@ namespace Tests
             Assert.True(Vector3.Distance(new Vector3(50, 0, 10), Position) < 0.01f);
             Assert.Null(StandIn.Find("Canvas/PlayerMenu/MainWindow"));
             Assert.True(DayNightCycle.instance.inside);
+            Hold("M", 0.05f);
+            Assert.Equal(Find(Map + "Content/Markers/TeleportMachine").transform.position, Find(Map + "Content/Markers/PlayerMarker").transform.position);
+            Hold("M", 0.05f);
 
             // The camp's marker takes the player to its powered base teleporter.
             Walk(30, -30);

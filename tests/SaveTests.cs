@@ -87,7 +87,7 @@ namespace Tests
             PlayNewGame();
             // A furnace built beside the forest's battery smelts an ore from the first slot.
             Inventory.instance.AddItemToInventory(Resources.Load<Item>("Items/IronOre"), 1);
-            BlueprintManager.instance.blueprints.Add(Resources.Load<CraftingItem>("CraftingItems/Furnace"));
+            Use("Forest/FurnaceBlueprint");
             PlayerController.instance.transform.position = new Vector3(30, 0, -20);
             StandIn.Run(1.5f);
             Hold("B", 0.05f);
