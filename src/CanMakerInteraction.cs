@@ -226,9 +226,8 @@ public class CanMakerInteraction : Interactable
 
         foreach (InventoryItemData item in data.itemsData)
         {
-            // First throws when no item has the saved id, so the null branch below never filters
-            // anything.
-            Item itemData = allItems.First(x => x.id == item.itemID);
+            // An item id that is no longer in allItems gives null and is skipped.
+            Item itemData = allItems.FirstOrDefault(x => x.id == item.itemID);
 
             if (itemData != null)
             {

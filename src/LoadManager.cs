@@ -44,8 +44,7 @@ public static class LoadManager
 	}
 	public static void LoadInventory(System.Collections.Generic.List<InventoryItemData> inventory)
 	{
-		// First() throws if a saved itemID has no matching Item in Resources, so one unknown id
-		// aborts the rest of the load.
+		// A saved itemID with no matching Item in Resources is skipped.
 		var itemsInResources = Resources.LoadAll("", typeof(Item)).Cast<Item>().ToArray();
 
 		// Clearing first makes loading replace the inventory instead of appending to it.
@@ -53,6 +52,7 @@ public static class LoadManager
 
 		foreach (InventoryItemData item in inventory)
 		{
+			if (!itemsInResources.Any(x => x.id == item.itemID)) continue;
 			InventoryItem inventoryItem = new InventoryItem(itemsInResources.First(x => x.id == item.itemID), item.amount, item.slotID, item.damaged);
 			Inventory.instance.items.Add(inventoryItem);
 		}
@@ -71,6 +71,7 @@ public static class LoadManager
 
         foreach (InventoryItemData item in inventory)
         {
+			if (!itemsInResources.Any(x => x.id == item.itemID)) continue;
 			InventoryItem inventoryItem = new InventoryItem(itemsInResources.First(x => x.id == item.itemID), item.amount, item.slotID, item.damaged);
             PlayerArmor.instance.armorInventory.items.Add(inventoryItem);
         }
@@ -85,6 +86,7 @@ public static class LoadManager
 
         foreach (InventoryItemData item in inventory)
         {
+			if (!itemsInResources.Any(x => x.id == item.itemID)) continue;
 			InventoryItem inventoryItem = new InventoryItem(itemsInResources.First(x => x.id == item.itemID), item.amount, item.slotID, item.damaged);
             PlayerBackpackExtensions.instance.backpackInventory.items.Add(inventoryItem);
         }
@@ -106,6 +108,7 @@ public static class LoadManager
 		Map.instance.useLockedPlayerPosition = data.hasLockedPosition;
 
 		DayCounter.instance.SetNumber(dayNightInstance.day);
+		AchievementsStats.instance.SurvivedDays = dayNightInstance.day - 1;
 	}
 	public static void LoadOxygenData(OxygenData data)
 	{
@@ -155,9 +158,10 @@ public static class LoadManager
 		var itemsInResources = Resources.LoadAll("Quests", typeof(Item)).Cast<Item>().ToArray();
 
 		// Items are appended without clearing, so loading twice without a reset duplicates quest
-		// items.
+		// items. Unknown ids are skipped.
 		foreach (var id in questItems)
 		{
+			if (!itemsInResources.Any(x => x.id == id)) continue;
 			Item item = itemsInResources.First(x => x.id == id);
 			QuestInventory.instance.questItems.Add(item);
 		}
@@ -167,9 +171,10 @@ public static class LoadManager
     {
         var craftingItems = Resources.LoadAll("CraftingItems", typeof(CraftingItem)).Cast<CraftingItem>().ToArray();
 
-		// Blueprints are appended without clearing, and an unknown id makes First() throw.
+		// Blueprints are appended without clearing; an unknown id is skipped.
 		foreach (var id in blueprints)
 		{
+			if (!craftingItems.Any(x => x.id == id)) continue;
 			CraftingItem item = craftingItems.First(x => x.id == id);
 			BlueprintManager.instance.blueprints.Add(item);
 		}
@@ -310,12 +315,18 @@ public static class LoadManager
 		foreach (var builtItemData in data.builtItemsData)
 		{
 			CraftingItem item = CraftingMenu.instance.craftingItems.FirstOrDefault(x => x.id == builtItemData.craftingItemID);
-			// Unknown crafting ids are skipped, which shifts child indices and can misalign the
-			// indexID lookups below.
 			if (item != null)
 			{
 				GameObject builtItem = Object.Instantiate(item.prefab, builtItemData.position, builtItemData.rotation, builtItemsParent);
 				builtItem.GetComponent<BuiltItem>().craftingItem = item;
+			}
+			else
+			{
+				// An unknown crafting id keeps its child index with an empty object, so the indexID
+				// lookups below still match; the object is gone at the end of the frame.
+				GameObject gap = new GameObject();
+				gap.transform.SetParent(builtItemsParent);
+				Object.Destroy(gap);
 			}
 		}
 
@@ -323,8 +334,9 @@ public static class LoadManager
 		foreach (int baseID in data.activeBases)
 		{
 			BuildingBase baseItem = buildingBases.FirstOrDefault(x => x.baseID == baseID);
-			// A saved base id with no BuildingBase in the scene gives null here and throws.
-			baseItem.isActive = true;
+			// A saved base id with no BuildingBase in the scene is skipped.
+			if (baseItem != null)
+				baseItem.isActive = true;
 		}
 
 		foreach (FarmData farmData in data.farmsData)

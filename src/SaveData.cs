@@ -28,9 +28,9 @@ public class SaveData : MonoBehaviour
 
     /// <summary>
     /// Builds the whole save and writes it to path. Any exception while gathering or writing is
-    /// only logged, so a failed save leaves no error for the caller.
+    /// logged and gives false, so the caller can tell a failed save.
     /// </summary>
-    public static void Save(string path, bool overwrite, bool autosave)
+    public static bool Save(string path, bool overwrite, bool autosave)
     {
         DataContainer container = new DataContainer();
         
@@ -66,10 +66,12 @@ public class SaveData : MonoBehaviour
             // the old save is already gone.
             File.CreateText(path).Close();
             File.WriteAllText(path, encriptedJson);
+            return true;
 
         } catch (System.Exception ex)
         {
             Debug.Log(ex.Message);
+            return false;
         }
 
     }
@@ -180,8 +182,7 @@ public class SaveData : MonoBehaviour
 
 
     /// <summary>
-    /// Throws when the file can't be read, because container is null. Callers such as
-    /// TakeScreenshot depend on savePath being an existing save.
+    /// Returns null when the file can't be read, so TakeScreenshot then makes a fresh image name.
     /// </summary>
     public static string GetSaveImagePath(string path)
     {
@@ -189,7 +190,7 @@ public class SaveData : MonoBehaviour
         container = LoadData(path);
         
 
-        return container.saveInfo.imagePath;
+        return container?.saveInfo.imagePath;
     }
 
     /// <summary>
@@ -1065,10 +1066,16 @@ public static class SaveManager
         foreach (string f in files)
         {
             string json = File.ReadAllText(f);
-            // There is no try/catch or null check here, unlike GetSaveList. One broken save file
-            // throws out of this method and stops the search for the latest save.
-            containers.Add(JsonUtility.FromJson<DataContainer>(json));
-            containers[containers.Count - 1].saveInfo.path = f;
+            // As in GetSaveList, a file that gives no container or no saveInfo is logged and skipped.
+            try
+            {
+                DataContainer container = JsonUtility.FromJson<DataContainer>(json);
+                container.saveInfo.path = f;
+                containers.Add(container);
+            } catch (System.Exception ex)
+            {
+                Debug.Log(ex.Message);
+            }
 
         }
         try
@@ -1174,8 +1181,7 @@ public static class SaveManager
 
         if (overwrite)
         {
-            // This reads the existing save at savePath. It only works when savePath already holds
-            // a readable save with a saveInfo block.
+            // This reads the existing save at savePath; a missing or unreadable one gives null.
             fileName = SaveData.GetSaveImagePath(savePath);
         }
 

@@ -51,7 +51,7 @@ public class SaveSystem : MonoBehaviour
     {
         // The two flags are passed as (false, false) here, (true, false) when overwriting and
         // (true, true) for an existing autosave.
-        SaveData.Save(SaveManager.GeneratePath("save"), false, false);
+        if (!SaveData.Save(SaveManager.GeneratePath("save"), false, false)) return;
         var message = LanguageManager.GetNotification("Game Saved", 32);
         Notification.instance.AddNotification(message, Notification.instance.Quest);
         lastSaveTime = Time.timeSinceLevelLoad;
@@ -59,7 +59,7 @@ public class SaveSystem : MonoBehaviour
 
     public void OverwriteSave(string path)
     {
-        SaveData.Save(path, true, false);
+        if (!SaveData.Save(path, true, false)) return;
         var message = LanguageManager.GetNotification("Game Saved", 32);
         Notification.instance.AddNotification(message, Notification.instance.Quest);
         lastSaveTime = Time.timeSinceLevelLoad;
@@ -72,16 +72,17 @@ public class SaveSystem : MonoBehaviour
         string path = null;
         if (SaveManager.CheckAutosave(ref path))
         {
-            SaveData.Save(path, true, true);
+            if (!SaveData.Save(path, true, true)) return;
         }
         else
         {
             path = SaveManager.GeneratePath("save");
-            SaveData.Save(path, false, true);
+            if (!SaveData.Save(path, false, true)) return;
         }
 
         var message = LanguageManager.GetNotification("Game Saved", 32);
         Notification.instance.AddNotification(message, Notification.instance.Quest);
+        lastSaveTime = Time.timeSinceLevelLoad;
     }
 
     /// <summary>

@@ -22,6 +22,7 @@ public class Spawner : MonoBehaviour
 
     private GameObject enemy;
     private string currentEnemyTag;
+    private string spawnedEnemyTag;
     private bool readyToSpawn;
     private IAgent agentController;
     Vector3 target;
@@ -74,6 +75,7 @@ public class Spawner : MonoBehaviour
     {
         // An empty type falls back to a random entry from the list.
         enemyType = string.IsNullOrEmpty(enemyType) ? GetRandomEnemy() : enemyType;
+        spawnedEnemyTag = enemyType;
 
         enemy = ObjectPooler.instance.SpawnPermanent(enemyType, transform.position, transform.rotation);
 
@@ -234,7 +236,7 @@ public class Spawner : MonoBehaviour
 
         data.isActive = isActive;
         data.enemyPos = enemy.transform.position;
-        data.enemyTag = currentEnemyTag;
+        data.enemyTag = spawnedEnemyTag;
 
         return data;
     }

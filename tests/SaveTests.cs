@@ -68,6 +68,12 @@ namespace Tests
             Assert.False(File.Exists(SaveFile("save.json")));
             Assert.False(File.Exists(ImageFile("Save_img.png")));
             Assert.Equal(SaveFile("save1.json"), Assert.Single(Slots("Save")).GetComponent<SaveSlot>().path);
+            // With the Saves folder gone the overwrite fails, and says nothing of a saved game.
+            Directory.Delete(Path.Combine(dataPath, "Saves"), true);
+            Notification.instance.messages.Clear();
+            Click(Assert.Single(Slots("Save")));
+            StandIn.Run(0.2f);
+            Assert.Empty(Notification.instance.messages);
         }
 
         /// <summary>Goes up to a world object, points at it and presses the interact key.</summary>
@@ -109,11 +115,20 @@ namespace Tests
             StandIn.Run(480f, 1f);
             Use("Forest/Bed");
             StandIn.Run(1f);
+            PlayerController.instance.transform.position = new Vector3(-40, 0, 11);
+            StandIn.Run(1f);
             OpenList("Save");
             Click(Pause + "Save/NewSave");
             StandIn.Run(0.2f);
             var saved = Read(SaveFile("save1.json"));
             Assert.True(saved.craftingContainer.furnacesData.Single().canTake);
+            // What the game no longer has is left out: a built item, a base and an item.
+            var edited = Read(SaveFile("save1.json"));
+            edited.craftingContainer.builtItemsData.Insert(0, new BuiltItemData { craftingItemID = -1 });
+            edited.craftingContainer.furnacesData[0].indexID = 1;
+            edited.craftingContainer.activeBases.Add(-1);
+            edited.inventoryItems.Add(new InventoryItemData { itemID = -1, amount = 1, slotID = 9 });
+            File.WriteAllText(SaveFile("save1.json"), JsonUtility.ToJson(edited));
 
             OpenList("Load");
             Click(Slots("Load").Single(s => s.GetComponent<SaveSlot>().path.EndsWith("save1.json")));
@@ -122,6 +137,14 @@ namespace Tests
             RunUntilScene("Main");
             StandIn.Run(1f);
             AssertRestored(saved);
+            // Saved again, the loaded spawner keeps its enemy's type.
+            var enemyTag = saved.spawnersData.Single().enemyTag;
+            Assert.NotEmpty(enemyTag);
+            OpenList("Save");
+            Click(Slots("Save").Single(s => s.GetComponent<SaveSlot>().path.EndsWith("save1.json")));
+            StandIn.Run(0.2f);
+            saved = Read(SaveFile("save1.json"));
+            Assert.Equal(enemyTag, saved.spawnersData.Single().enemyTag);
 
             Hold("Escape", 0.05f);
             Click(Pause + "Main/Exit");
@@ -161,6 +184,7 @@ namespace Tests
             var chest = Find("Forest/OldChest");
             Assert.Equal(Items(saved.chestsData.Single(c => c.pos == chest.transform.position).items), Items(chest.GetComponent<CustomItemContainer>().items));
             Assert.Equal(2, DayNightCycle.instance.day);
+            Assert.Equal(1, AchievementsStats.instance.SurvivedDays);
             Assert.InRange(DayNightCycle.instance.currentTime, saved.currentTime.time, saved.currentTime.time + 0.002f);
             var furnace = Find("BuiltItems/Furnace(Clone)").transform;
             Assert.True(Vector3.Distance(saved.craftingContainer.builtItemsData.Single().position, furnace.position) < 0.01f);
