@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Base health for enemies; assigning currentHealth at or below zero triggers Die.
+/// Base health for enemies; the assignment that takes currentHealth to zero or below triggers Die.
 /// </summary>
 public class AgentStats : MonoBehaviour
 {
@@ -14,9 +14,10 @@ public class AgentStats : MonoBehaviour
         get => _currentHealth;
         set
         {
+            bool wasAlive = _currentHealth > 0;
             _currentHealth = value;
-            // Die runs on every such assignment, so further damage after death calls it again.
-            if (_currentHealth <= 0)
+            // Die runs once, on the assignment that takes health from above zero to zero or below.
+            if (wasAlive && _currentHealth <= 0)
             {
                 Die();
             }

@@ -80,13 +80,15 @@ public class AreaTriggerBase : AreaTrigger
 
     void OnTriggerStay(Collider other)
     {
-        // Runs every physics step while a collider stays inside; non-base markers skip all raid
-        // handling.
-        if (!mapMarker.IsBase) return;
+        // Runs every physics step while a collider stays inside; a missing or non-base marker
+        // skips all raid handling.
+        if (mapMarker == null || !mapMarker.IsBase) return;
 
         if (CanUpdateTime)
         {
-            if (BeforeRaidNotification)
+            // Only the player's own collider adds time, so it runs once per step however many
+            // colliders (held items, enemies) stand inside.
+            if (BeforeRaidNotification && other.gameObject == PlayerController.instance.gameObject)
             {
                 buildingBase.TimeInsideBase += Time.deltaTime;
             }

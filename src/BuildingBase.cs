@@ -305,6 +305,7 @@ public class BuildingBase : MonoBehaviour
 
     private void OnDestroy() {
         SaveSystemRefContainer.instance.RemoveFromContainer(this);
+        Oxygen.instance.onOxygenChangedCallback -= CheckCanActiveBase;
     }
 
     public bool IsItemInsideBase(Vector3 itemPosition) {

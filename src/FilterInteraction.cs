@@ -214,7 +214,8 @@ public class FilterInteraction : Interactable, IShow
 
         foreach (FilterRequired filterItem in requiredItems)
         {
-            if(filterItem.item.id == item.id)
+            // The same entry CanAdd chose: the first for the item that still needs items.
+            if(filterItem.item.id == item.id && filterItem.currentAmount < filterItem.requiredAmount)
             {
                 ItemManager.TakeAmountFromSlot(slot, amount, out removed);
                 // Adds what was actually removed, which can be less than amount when the stack is
@@ -278,13 +279,15 @@ public class FilterInteraction : Interactable, IShow
 
     private void SetRequiredsItems(List<FilterRequiredData> data)
     {
+        List<FilterRequiredData> unused = new List<FilterRequiredData>(data);
         foreach (FilterRequired filterItem in requiredItems)
         {
-            // Matches saved progress by item id; entries without saved data keep their current
-            // amounts.
-            FilterRequiredData temp = data.FirstOrDefault(x => x.itemID == filterItem.item.id);
+            // Matches saved progress by item id, each saved entry once, so an item listed twice
+            // gets both its amounts; entries without saved data keep their current amounts.
+            FilterRequiredData temp = unused.FirstOrDefault(x => x.itemID == filterItem.item.id);
             if(temp != null)
             {
+                unused.Remove(temp);
                 filterItem.currentAmount = temp.currentAmount;
             }
         }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Maps the chosen difficulty to a DifficultyLevelAsset and exposes its values to gameplay code.
+/// Maps the chosen difficulty to a DifficultyLevelAsset and exposes its values (or the custom ones,
+/// while useCustomProfile is set) to gameplay code.
 /// </summary>
 public class GameplayProfileManager : MonoBehaviour
 {
@@ -55,7 +56,7 @@ public class GameplayProfileManager : MonoBehaviour
     {
         get
         {
-            return currentProfile.hungerTimeMultiplier;
+            return useCustomProfile ? customHungerTimeMultiplier : currentProfile.hungerTimeMultiplier;
         }
     }
 
@@ -63,7 +64,7 @@ public class GameplayProfileManager : MonoBehaviour
     {
         get
         {
-            return currentProfile.oxygenTimeMultiplier;
+            return useCustomProfile ? customOxygenTimeMultiplier : currentProfile.oxygenTimeMultiplier;
         }
     }
 
@@ -71,7 +72,7 @@ public class GameplayProfileManager : MonoBehaviour
     {
         get
         {
-            return currentProfile.damageTakenMultiplier;
+            return useCustomProfile ? customDamageTakenMultiplier : currentProfile.damageTakenMultiplier;
         }
     }
 
@@ -79,7 +80,7 @@ public class GameplayProfileManager : MonoBehaviour
     {
         get
         {
-            return currentProfile.raidTimeMultiplier;
+            return useCustomProfile ? customRaidTimeMultiplier : currentProfile.raidTimeMultiplier;
         }
     }
 
@@ -87,7 +88,7 @@ public class GameplayProfileManager : MonoBehaviour
     {
         get
         {
-            return currentProfile.spawnTime;
+            return useCustomProfile ? customSpawnTime : currentProfile.spawnTime;
         }
     }
 
@@ -95,7 +96,7 @@ public class GameplayProfileManager : MonoBehaviour
     {
         get
         {
-            return currentProfile.blockRaids;
+            return useCustomProfile ? customBlockRaids : currentProfile.blockRaids;
         }
     }
 

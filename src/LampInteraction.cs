@@ -96,6 +96,8 @@ public class LampInteraction : Interactable
         // Only layer 12 is searched for batteries.
         LayerMask layer = 1 << 12;
         Collider[] hits = Physics.OverlapSphere(transform.position, 5f, layer);
+        // A battery carried out of range is dropped, so the lamp draws only from batteries nearby.
+        energyStores = energyStores.Where(item => hits.Contains(item)).ToList();
 
         foreach (var hit in hits)
         {

@@ -38,7 +38,8 @@ public class LightManager : MonoBehaviour
 
     void Start()
     {
-
+        // Applies the starting tag's angle, range and color before any tag is added or removed.
+        refreshLights();
     }
 
     void Update()
@@ -94,8 +95,8 @@ public class LightManager : MonoBehaviour
 
     private void SetLight()
     {
-        // Before any tag change currentLight is null, so the first LightTag is used; lightTags
-        // must not be empty.
+        // Start sets currentLight (the first LightTag when no tag is added); lightTags must not be
+        // empty.
         LightTag selectedLight = currentLight != null ? currentLight : lightTags[0];
         float time = DayNightCycle.instance.GetTime();
         float light = selectedLight.lightIntensity.Evaluate(time);

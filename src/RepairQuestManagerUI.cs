@@ -31,7 +31,7 @@ public class RepairQuestManagerUI : MonoBehaviour
 
     public void Refresh()
     {
-        // Throws when there is no current step, since the property reads its type directly.
+        // No current step counts as not a repair step.
         if(!IsCurrentQuestRepair)
         {
             UI.SetActive(false);
@@ -41,6 +41,8 @@ public class RepairQuestManagerUI : MonoBehaviour
 
         if(CurrentFilter == null)
         {
+            UI.SetActive(false);
+
             return;
         }
 
@@ -74,7 +76,7 @@ public class RepairQuestManagerUI : MonoBehaviour
     }
 
     // Filter Stuff
-    private bool IsCurrentQuestRepair => QuestManager.instance.CurrentSubquest.GetType() == typeof(SubquestRepair);
+    private bool IsCurrentQuestRepair => QuestManager.instance.CurrentSubquest?.GetType() == typeof(SubquestRepair);
     private SubquestRepair CurrentSubquest => QuestManager.instance.CurrentSubquest as SubquestRepair;
     private FilterInteraction CurrentFilter => SaveSystemRefContainer.instance.oxygenFilters.FirstOrDefault(x => x.id == CurrentSubquest.machine_id);
 }

@@ -162,7 +162,7 @@ public class WheelAgentAI : AgentAI, IAgent
             return;
         }
 
-        var shotPosition = transform.position + this.shotPosition.localPosition;
+        var shotPosition = this.shotPosition.position;
         var playerPosition = PlayerController.instance.transform.position;
         // The player point is flattened to the muzzle height, so the cast runs horizontally.
         playerPosition.y = shotPosition.y;

@@ -161,9 +161,11 @@ namespace Tests
             Assert.True(Stored(Achievement.ACH_FIRST_BASE));
             Assert.True(Find("Forest/Camp").GetComponent<AreaTriggerBase>().mapMarker.IsActive);
             Assert.True(Find(Camp + "BaseLights/Green").activeSelf);
+            EnterFightMode(("Spear", 100)); // the spear in hand adds no time of its own
             float time = building.TimeInsideBase;
             StandIn.Run(2f);
-            Assert.True(building.TimeInsideBase > time + 1.9f);
+            Assert.InRange(building.TimeInsideBase, time + 1.9f, time + 2.1f);
+            Hold("R", 0.1f);
 
             Player.position = Vector3.zero;
             StandIn.Run(1f);

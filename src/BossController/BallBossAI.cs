@@ -20,7 +20,7 @@ namespace BossController
         bool _isResting = false;
         /// <summary>
         /// Setting the value also drives the animator, so assign it even when it is unchanged to
-        /// replay the flap.
+        /// replay the flap; the agent stands still while resting.
         /// </summary>
         public bool IsResting
         {
@@ -28,6 +28,7 @@ namespace BossController
             set
             {
                 _isResting = value;
+                agent.isStopped = value;
                 RestPose();
             }
         }
