@@ -63,11 +63,11 @@ public class ButtonRemap : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
         string actionName = string.Empty;
 
         ControllerMap controllerMap = GetControllerMap();
-        ActionElementMap actionMap = GetActionElementMap(controllerMap);
+        ActionElementMap actionMap = controllerMap != null ? GetActionElementMap(controllerMap) : null;
 
         actionName = actionMap != null ? actionMap.elementIdentifierName : string.Empty;
 
-        // Unbound or "None" elements display as a dash.
+        // Unbound or "None" elements, and a controller type with no map, display as a dash.
         if (actionName == "None" || string.IsNullOrEmpty(actionName))
         {
             actionName = "-";
@@ -152,6 +152,7 @@ public class ButtonRemap : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
     public void OnPointerClick(PointerEventData eventData)
     {
         var controllerMap = GetControllerMap();
+        if (controllerMap == null) return;
         var actionElementMapID = GetActionElementMapID(controllerMap);
 
         RemapManager.instance.RemapKey(controllerMap, currentInputAction, axisRange, actionElementMapID);

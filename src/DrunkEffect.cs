@@ -32,6 +32,7 @@ public class DrunkEffect : MonoBehaviour
     PlayerController playerController;
 
     bool show = false;
+    Coroutine drunkCoroutine;
     public float animWait = 5f;
 
     public static DrunkEffect instance;
@@ -75,7 +76,7 @@ public class DrunkEffect : MonoBehaviour
         if (rotations >= targetRotations && !show)
         {
             show = true;
-            StartCoroutine(DrunkCoroutine());
+            drunkCoroutine = StartCoroutine(DrunkCoroutine());
         }
 
         timeElapsed += Time.deltaTime;
@@ -126,8 +127,8 @@ public class DrunkEffect : MonoBehaviour
 
     void StopEffect()
     {
-        // This passes a new iterator, so it does not stop the running DrunkCoroutine.
-        StopCoroutine(DrunkCoroutine());
+        // Setting false stops the running DrunkCoroutine; DrunkCoroutine itself sets true.
+        if (!_isActive && drunkCoroutine != null) StopCoroutine(drunkCoroutine);
         playerController.canMove = true;
         playerController.attack = false;
         rotations = 0;

@@ -30,6 +30,14 @@ public class LangReader : MonoBehaviour
         SetText();
     }
 
+    void OnDestroy()
+    {
+        if (VideoSettings.instance != null)
+        {
+            VideoSettings.instance.onLanguageChangedCallback -= Refresh;
+        }
+    }
+
     private void SetText()
     {
         string text = LanguageManager.GetLangText(id, langType);

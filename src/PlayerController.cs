@@ -209,7 +209,7 @@ public class PlayerController : MonoBehaviour
         float velocityY = animator.GetFloat("VelocityY");
 
         // 0.7 of blend velocity counts as full speed; the result stays between 5 and smoothDir.
-        float speed = Mathf.Max(velocityX, velocityY) / 0.7f;
+        float speed = Mathf.Max(Mathf.Abs(velocityX), Mathf.Abs(velocityY)) / 0.7f;
         speed = Mathf.Clamp01(speed);
 
         return Mathf.Clamp(smoothDir * speed, 5, smoothDir);

@@ -77,6 +77,9 @@ public class PlayerFootsteps : MonoBehaviour
 
             SingleStep("FootstepRight", ref currentFootstepRight, ref lastFootstepRight,
             LegType.Right, terrainType);
+            // The idle pair follows its curves, so a switch finds no stale crossing.
+            lastFootstepWalkLeft = animator.GetFloat("FootstepWalkLeft");
+            lastFootstepWalkRight = animator.GetFloat("FootstepWalkRight");
         }
         else
         {
@@ -85,6 +88,8 @@ public class PlayerFootsteps : MonoBehaviour
 
             SingleStep("FootstepWalkRight", ref currentFootstepWalkRight, ref lastFootstepWalkRight,
             LegType.Right, terrainType);
+            lastFootstepLeft = animator.GetFloat("FootstepLeft");
+            lastFootstepRight = animator.GetFloat("FootstepRight");
         }
 
         SetRunParticle(terrainType);

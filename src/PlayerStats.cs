@@ -184,6 +184,7 @@ public class PlayerStats : MonoBehaviour
         {
             heart.GetComponent<Animator>().SetTrigger("Grow");
         }
+        RefreshHealth();
 
         if (_currentHealth <= 0)
         {
@@ -205,6 +206,7 @@ public class PlayerStats : MonoBehaviour
         {
             carrot.GetComponent<Animator>().SetTrigger("Grow");
         }
+        RefreshHunger();
     }
 
     void SetOxygen() {
@@ -386,13 +388,13 @@ public class PlayerStats : MonoBehaviour
             deadSceneOperation.allowSceneActivation = false;
         }
 
-        // The wait is in real time because an open menu may have paused the game clock; with the
-        // menu showing, the wait is cut to 0.1 s.
+        // The waits are in real time because an open menu may have paused the game clock; with the
+        // menu showing, the first wait is cut to 0.1 s.
         float seconds = PlayerMenu.instance.showing ? 0.1f : 2.5f;
         yield return new WaitForSecondsRealtime(seconds);
 
         FadeManager.instance.ShowFadeInEffect();
-        yield return new WaitForSeconds(2.5f);
+        yield return new WaitForSecondsRealtime(2.5f);
 
         deadSceneOperation.allowSceneActivation = true;
     }

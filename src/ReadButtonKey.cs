@@ -53,10 +53,10 @@ public class ReadButtonKey : MonoBehaviour
         // This local hides the serialized buttonName field, which holds the action name.
         string buttonName = string.Empty;
         ControllerMap controllerMap = GetControllerMap();
-        ActionElementMap actionElementMap = GetActionElementMap(controllerMap);
+        ActionElementMap actionElementMap = controllerMap != null ? GetActionElementMap(controllerMap) : null;
         buttonName = actionElementMap != null ? actionElementMap.elementIdentifierName : string.Empty;
 
-        // "None", an empty name, or no binding at all are shown as "-".
+        // "None", an empty name, no binding or no map of the controller type are shown as "-".
         if (buttonName == "None" || string.IsNullOrEmpty(buttonName))
         {
             buttonName = "-";

@@ -205,8 +205,11 @@ public class ThirdPersonCamera : MonoBehaviour
 
     public void CameraLerp()
     { 
-        // Stops every coroutine on this camera before starting the height move.
+        // Stops every coroutine on this camera before starting the height move; a cut rotation
+        // step is ended here so rotation comes back and subscribers get the finished signal.
         StopAllCoroutines();
+        nextRotation = true;
+        onCameraRotateCallback?.Invoke(false);
         StartCoroutine(CameraLerpCoroutine(30));
     }
 

@@ -79,7 +79,7 @@ public class TutorialManager : MonoBehaviour
             return;
 
         // Messages with a special ID are shown once only; the ID is recorded when the window
-        // closes.
+        // closes, or for an independent window when it shows.
         if (mes.useSpecialID == true && HelpNotification.instance.displayedMessages.Contains(mes.id))
             return;
 
@@ -102,11 +102,13 @@ public class TutorialManager : MonoBehaviour
 
         audioSource.PlayOneShot(sound);
 
-        // Independent windows leave the player free and are dequeued at once; the next queued
-        // message starts right after.
+        // Independent windows leave the player free, their ID is recorded and they are dequeued at
+        // once; the next queued message starts right after.
         if (message.independentWindow == true)
         {
             message.window.SetActive(true);
+            if (message.useSpecialID == true)
+                HelpNotification.instance.displayedMessages.Add(message.id);
             currentMessages.Remove(message);
             StartCoroutine(ShowWindowCoroutine());
             yield break;

@@ -465,9 +465,9 @@ public class VideoSettings : MonoBehaviour
     {
         PostProcessProfile profile = Camera.main.gameObject.GetComponent<PostProcessVolume>().profile;
 
-        // This reads the first effect in the profile and assumes it is ambient occlusion.
-        // SetAmbientOcclusion looks the effect up by type instead.
-        bool value = profile.settings[0].active;
+        // The effect is looked up by type, as SetAmbientOcclusion does.
+        profile.TryGetSettings(out AmbientOcclusion ambientOcclusion);
+        bool value = ambientOcclusion.enabled.value;
 
         ambientOccluson.isOn = value;
     }

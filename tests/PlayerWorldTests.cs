@@ -121,14 +121,20 @@ namespace Tests
             StandIn.Run(2f);
             Assert.True(stats.currentOxygen >= oxygen + 2);
 
+            Texture Icon(string row, int i) => Find("Canvas/PlayerGUI/Stats/" + row).transform.GetChild(i).GetComponent<RawImage>().texture;
+            stats.currentHealth = 40;
+            Assert.Equal(stats.emptyHeart, Icon("Health", 4));
+
             // Starving: the low stats effect shows, then the player dies of hunger.
             stats.currentHunger = 2;
+            Assert.Equal(stats.emptyCarrot, Icon("Hunger", 0));
             StandIn.Run(7f);
             Assert.Equal(1, stats.currentHunger);
             Assert.NotNull(StandIn.Find("Canvas/PlayerGUI/LowStatsEffect"));
             StandIn.Run(7f);
             Assert.True(stats.isDead);
             Assert.Equal(DeathType.Hunger, PlayerStats.deathType);
+            Hold("Escape", 0.05f);
             RunUntilScene("Dead");
             Assert.Contains("You starved to death.", Look("Canvas"));
             Click("Canvas/Menu");
