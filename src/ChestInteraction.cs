@@ -71,6 +71,8 @@ public class ChestInteraction : Interactable
 
         foreach (InventoryItemData item in data)
         {
+            // A saved item id that the game no longer has is skipped.
+            if (!allItems.Any(x => x.id == item.itemID)) continue;
             InventoryItem itemData = new InventoryItem
             (
                 allItems.First(x => x.id == item.itemID),

@@ -64,8 +64,8 @@ public class EnergyUser : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroyed batteries are dropped first, then new ones within 5 units are added and linked
-    /// once each.
+    /// Destroyed batteries and those beyond 5 units are dropped, then new ones within 5 units are
+    /// added and linked once each.
     /// </summary>
     private void CheckItemsAround()
     {
@@ -74,6 +74,7 @@ public class EnergyUser : MonoBehaviour
         // Only layer 12 is searched for batteries.
         LayerMask layer = 1 << 12;
         Collider[] hits = Physics.OverlapSphere(transform.position, 5f, layer);
+        energyStores = energyStores.Where(item => hits.Contains(item)).ToList();
 
         foreach (var hit in hits)
         {

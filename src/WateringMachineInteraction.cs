@@ -85,8 +85,8 @@ public class WateringMachineInteraction : Interactable
 	}
 
 	/// <summary>
-	/// Destroyed batteries are dropped first, then new ones within 5 units are added and linked
-	/// once each.
+	/// Destroyed batteries and those beyond 5 units are dropped, then new ones within 5 units are
+	/// added and linked once each.
 	/// </summary>
 	private void CheckItemsAround()
 	{
@@ -95,6 +95,7 @@ public class WateringMachineInteraction : Interactable
 			select item).ToList();
 		LayerMask layerMask = 4096;
 		Collider[] array = Physics.OverlapSphere(base.transform.position, 5f, layerMask);
+		energyStores = energyStores.Where(item => array.Contains(item)).ToList();
 		foreach (Collider collider in array)
 		{
 			if (collider.gameObject.HasComponent<Battery>() && !energyStores.Contains(collider))
